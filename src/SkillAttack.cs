@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class SkillAttack : IComparable<SkillAttack>
+{
+    public int order, skill, times;
+    public List<FocusedAttacks> focusedAttacks;
+    /// <summary>
+    /// sortOrder is never assigned here, so it stays 0 and every comparison of two instances
+    /// returns 0.
+    /// </summary>
+    int sortOrder;
+
+    public SkillAttack(int newOrder, int newSkill, int newTimes, List<FocusedAttacks> newFocusedAttacks)
+    {
+        order = newOrder;
+        skill = newSkill;
+        times = newTimes;
+        focusedAttacks = newFocusedAttacks;
+    }
+
+    public int CompareTo(SkillAttack other)
+    {
+        // Null sorts before any instance.
+        if (other == null)
+        {
+            return 1;
+        }
+
+        return sortOrder - other.sortOrder;
+    }
+}
