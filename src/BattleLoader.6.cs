@@ -1,4 +1,3 @@
-using DamageNumbersPro;
 using GooglePlayGames;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using EasyButtons;
 
 /// <summary>
 /// One button per gear entry. itemId indexes db.weapons or db.armors, and itemSlot indexes

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ModMethods;
 
 public class ExitItemSelection: MonoBehaviour
 {

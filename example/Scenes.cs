@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>The host's part: registers a builder for each scene the game loads.</summary>
+public static class Scenes
+{
+    public static void Register()
+    {
+        Host.RegisterScene("MainMenu", MainMenuScene.Build);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EquipWindow : MonoBehaviour {
+	public void UpdateStats(){
+	}
+}
