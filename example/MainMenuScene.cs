@@ -23,6 +23,7 @@ public static class MainMenuScene
 
         menu.saveGamesSlot = global::Build.UI("Save Games", canvas, false);
         for (int i = 0; i < 3; i++) Slot(menu.saveGamesSlot.transform, i);
+        TMP_Text slotsTitle = global::Build.Text("Title", menu.saveGamesSlot.transform);
 
         menu.optionsWindow = global::Build.UI("Options Window", canvas, false);
         Transform ow = menu.optionsWindow.transform;
@@ -55,8 +56,11 @@ public static class MainMenuScene
         menu.confirmNameWindow = global::Build.UI("Confirm Name", canvas, false);
         menu.confirmDelete = global::Build.UI("Confirm Delete", canvas, false);
         global::Build.UI("Frame", global::Build.UI("Preview", menu.confirmDelete.transform).transform);
+        TMP_Text deleteText = global::Build.Text("Text", menu.confirmDelete.transform);
         menu.selectLanguageWindow = global::Build.UI("Select Language", canvas, false);
+        TMP_Text languageTitle = global::Build.Text("Title", menu.selectLanguageWindow.transform);
         menu.exitWindow = global::Build.UI("Exit Window", canvas, false);
+        TMP_Text exitText = global::Build.Text("Text", menu.exitWindow.transform);
         menu.googlePlay = global::Build.UI("Google Play", canvas);
         global::Build.Text("Label", menu.googlePlay.transform);
         menu.clickBlocker = global::Build.UI("Click Blocker", canvas, false);
@@ -76,6 +80,10 @@ public static class MainMenuScene
             Strings("Credits", credits, "Créditos", "Credits"),
             Strings("Options title", optionsTitle, "Opciones", "Options"),
             Strings("Name title", nameTitle, "Tu nombre", "Your name"),
+            Strings("Slots title", slotsTitle, "Partidas", "Saved games"),
+            Strings("Delete text", deleteText, "¿Borrar esta partida?", "Delete this game?"),
+            Strings("Language title", languageTitle, "Idioma", "Language"),
+            Strings("Exit text", exitText, "¿Salir del juego?", "Exit the game?"),
         };
     }
 

@@ -232,6 +232,8 @@ public class BetweenScenes : MonoBehaviour{
 
         data.saveSlot = new List<SaveSlot>{new SaveSlot(), new SaveSlot(), new SaveSlot()};
 
+        data.initialLanguage = dB.systemOptions.language;
+
 
             for(int i = 0; i < 3; i++){
                 if(i != slots){

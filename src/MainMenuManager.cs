@@ -290,7 +290,7 @@ public class MainMenuManager : MonoBehaviour {
 		// New heroes always show face 0.
 		saveGamesSlot.transform.GetChild(slot).transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().sprite = dB.gameCharacters[1].faceImage[0];
 		saveGamesSlot.transform.GetChild(slot).transform.GetChild(0).transform.GetChild(1).GetComponent<TMP_Text>().text = dB.gameCharacters[1].name;
-		if(bS.saveSlot[slot].language == 0){
+		if(dB.systemOptions.language == 0){
 			saveGamesSlot.transform.GetChild(slot).transform.GetChild(0).transform.GetChild(2).GetComponent<TMP_Text>().text = "Nv. 1";
 		}else{
 			saveGamesSlot.transform.GetChild(slot).transform.GetChild(0).transform.GetChild(2).GetComponent<TMP_Text>().text = "Lv. 1";
