@@ -141,7 +141,7 @@ public class MainMenuTests : MenuTest
         BetweenScenes bS = Database;
         Assert.Equal(2, bS.slot);
         Assert.False(bS.noNewGame);
-        Assert.Equal(0, bS.troop);
+        Assert.Equal(3, bS.troop); // the tutorial troop
     }
 
     [Fact]
