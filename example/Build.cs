@@ -40,6 +40,12 @@ public static class Build
         for (int i = 0; i < count; i++) UI(name + " " + i, parent);
     }
 
+    /// <summary>A translatable text: its Spanish (0) and English (1) strings for one text component.</summary>
+    public static MainMenuLanguageStrings Strings(string name, TMP_Text text, string spanish, string english)
+    {
+        return new MainMenuLanguageStrings { name = name, locale = new System.Collections.Generic.List<string> { spanish, english }, textComponent = new System.Collections.Generic.List<TMP_Text> { text } };
+    }
+
     public static Sprite Sprite(string name) { return UnityEngine.Sprite.Create(name); }
     public static AudioClip Clip(string name, float length = 0.5f) { return AudioClip.Create(name, length); }
 }

@@ -35,16 +35,12 @@ public static class CreditsScene
         manager.blackScreenGO = global::Build.Image("Black Screen", canvas).gameObject;
         manager.blackScreenGO.GetComponent<Image>().color = Color.black;
         manager.translatables = new List<MainMenuLanguageStrings> {
-            Strings("Title", title, "Créditos", "Credits"),
-            Strings("Programming", programming, "Programación", "Programming"),
-            Strings("Art", art, "Arte", "Art"),
-            Strings("Music", musicText, "Música", "Music"),
-            Strings("Thanks", thanks, "¡Gracias por jugar!", "Thanks for playing!"),
+            global::Build.Strings("Title", title, "Créditos", "Credits"),
+            global::Build.Strings("Programming", programming, "Programación", "Programming"),
+            global::Build.Strings("Art", art, "Arte", "Art"),
+            global::Build.Strings("Music", musicText, "Música", "Music"),
+            global::Build.Strings("Thanks", thanks, "¡Gracias por jugar!", "Thanks for playing!"),
         };
     }
 
-    static MainMenuLanguageStrings Strings(string name, TMP_Text text, string spanish, string english)
-    {
-        return new MainMenuLanguageStrings { name = name, locale = new List<string> { spanish, english }, textComponent = new List<TMP_Text> { text } };
-    }
 }

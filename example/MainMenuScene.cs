@@ -75,15 +75,15 @@ public static class MainMenuScene
         menu.cancelSound = global::Build.Clip("cancel");
         menu.windowSound = global::Build.Clip("window");
         menu.translatables = new List<MainMenuLanguageStrings> {
-            Strings("Play", newGame, "Jugar", "Play"),
-            Strings("Options", options, "Opciones", "Options"),
-            Strings("Credits", credits, "Créditos", "Credits"),
-            Strings("Options title", optionsTitle, "Opciones", "Options"),
-            Strings("Name title", nameTitle, "Tu nombre", "Your name"),
-            Strings("Slots title", slotsTitle, "Partidas", "Saved games"),
-            Strings("Delete text", deleteText, "¿Borrar esta partida?", "Delete this game?"),
-            Strings("Language title", languageTitle, "Idioma", "Language"),
-            Strings("Exit text", exitText, "¿Salir del juego?", "Exit the game?"),
+            global::Build.Strings("Play", newGame, "Jugar", "Play"),
+            global::Build.Strings("Options", options, "Opciones", "Options"),
+            global::Build.Strings("Credits", credits, "Créditos", "Credits"),
+            global::Build.Strings("Options title", optionsTitle, "Opciones", "Options"),
+            global::Build.Strings("Name title", nameTitle, "Tu nombre", "Your name"),
+            global::Build.Strings("Slots title", slotsTitle, "Partidas", "Saved games"),
+            global::Build.Strings("Delete text", deleteText, "¿Borrar esta partida?", "Delete this game?"),
+            global::Build.Strings("Language title", languageTitle, "Idioma", "Language"),
+            global::Build.Strings("Exit text", exitText, "¿Salir del juego?", "Exit the game?"),
         };
     }
 
@@ -102,10 +102,6 @@ public static class MainMenuScene
         global::Build.Text("Empty", slot, "New game");
     }
 
-    static MainMenuLanguageStrings Strings(string name, TMP_Text text, string spanish, string english)
-    {
-        return new MainMenuLanguageStrings { name = name, locale = new List<string> { spanish, english }, textComponent = new List<TMP_Text> { text } };
-    }
 
     /// <summary>The sound effect prefab that menus clone: a disabled source that plays when enabled and goes when done.</summary>
     public static AudioSource SoundEffectPrefab()
