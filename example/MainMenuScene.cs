@@ -23,6 +23,7 @@ public static class MainMenuScene
 
         menu.saveGamesSlot = global::Build.UI("Save Games", canvas, false);
         for (int i = 0; i < 3; i++) Slot(menu.saveGamesSlot.transform, i);
+        TMP_Text slotsTitle = global::Build.Text("Title", menu.saveGamesSlot.transform);
 
         menu.optionsWindow = global::Build.UI("Options Window", canvas, false);
         Transform ow = menu.optionsWindow.transform;
@@ -55,8 +56,11 @@ public static class MainMenuScene
         menu.confirmNameWindow = global::Build.UI("Confirm Name", canvas, false);
         menu.confirmDelete = global::Build.UI("Confirm Delete", canvas, false);
         global::Build.UI("Frame", global::Build.UI("Preview", menu.confirmDelete.transform).transform);
+        TMP_Text deleteText = global::Build.Text("Text", menu.confirmDelete.transform);
         menu.selectLanguageWindow = global::Build.UI("Select Language", canvas, false);
+        TMP_Text languageTitle = global::Build.Text("Title", menu.selectLanguageWindow.transform);
         menu.exitWindow = global::Build.UI("Exit Window", canvas, false);
+        TMP_Text exitText = global::Build.Text("Text", menu.exitWindow.transform);
         menu.googlePlay = global::Build.UI("Google Play", canvas);
         global::Build.Text("Label", menu.googlePlay.transform);
         menu.clickBlocker = global::Build.UI("Click Blocker", canvas, false);
@@ -71,11 +75,15 @@ public static class MainMenuScene
         menu.cancelSound = global::Build.Clip("cancel");
         menu.windowSound = global::Build.Clip("window");
         menu.translatables = new List<MainMenuLanguageStrings> {
-            Strings("Play", newGame, "Jugar", "Play"),
-            Strings("Options", options, "Opciones", "Options"),
-            Strings("Credits", credits, "Créditos", "Credits"),
-            Strings("Options title", optionsTitle, "Opciones", "Options"),
-            Strings("Name title", nameTitle, "Tu nombre", "Your name"),
+            global::Build.Strings("Play", newGame, "Jugar", "Play"),
+            global::Build.Strings("Options", options, "Opciones", "Options"),
+            global::Build.Strings("Credits", credits, "Créditos", "Credits"),
+            global::Build.Strings("Options title", optionsTitle, "Opciones", "Options"),
+            global::Build.Strings("Name title", nameTitle, "Tu nombre", "Your name"),
+            global::Build.Strings("Slots title", slotsTitle, "Partidas", "Saved games"),
+            global::Build.Strings("Delete text", deleteText, "¿Borrar esta partida?", "Delete this game?"),
+            global::Build.Strings("Language title", languageTitle, "Idioma", "Language"),
+            global::Build.Strings("Exit text", exitText, "¿Salir del juego?", "Exit the game?"),
         };
     }
 
@@ -94,10 +102,6 @@ public static class MainMenuScene
         global::Build.Text("Empty", slot, "New game");
     }
 
-    static MainMenuLanguageStrings Strings(string name, TMP_Text text, string spanish, string english)
-    {
-        return new MainMenuLanguageStrings { name = name, locale = new List<string> { spanish, english }, textComponent = new List<TMP_Text> { text } };
-    }
 
     /// <summary>The sound effect prefab that menus clone: a disabled source that plays when enabled and goes when done.</summary>
     public static AudioSource SoundEffectPrefab()

@@ -7,5 +7,6 @@ public static class Scenes
     {
         Host.RegisterScene("MainMenu", MainMenuScene.Build);
         Host.RegisterScene("BattleSelect", BattleSelectScene.Build);
+        Host.RegisterScene("Credits", CreditsScene.Build);
     }
 }
