@@ -28,13 +28,14 @@ public class BattleSelectTests : GameTest
         return bS;
     }
 
-    /// <summary>Loads the hub over that Database and runs its Start.</summary>
+    /// <summary>Loads the hub over that Database and steps until its black screen has faded (it blocks clicks till then).</summary>
     static InitializeBattleSelect Arrive(bool noNewGame = true, int stage = 0, params int[] ranks)
     {
         Database(noNewGame, stage, ranks);
         Load("BattleSelect");
-        Host.Step();
-        return Hub;
+        InitializeBattleSelect hub = Hub;
+        StepUntil(() => !hub.blackScreen.activeSelf);
+        return hub;
     }
 
     static int LitStars(InitializeBattleSelect hub)
@@ -59,7 +60,7 @@ public class BattleSelectTests : GameTest
         GameDatabase dB = old.GetComponent<GameDatabase>();
         dB.gameCharacters[1].name = "Ayla";
         dB.gameCharacters[1].level = 2;
-        dB.gameCharacters[1].exp = 125;
+        dB.gameCharacters[1].exp = 40;
         dB.gold = 340;
         dB.systemOptions.language = 1;
         dB.gameCharacters[1].learnedTopSkills[0].newSkill = true;
@@ -75,7 +76,7 @@ public class BattleSelectTests : GameTest
         Assert.Same(GameObject.FindWithTag("Database"), dB.gameObject);
         Assert.Equal("Ayla", Text(hub.header, 0).text);
         Assert.Equal("Lv. 2", Text(hub.header, 1, 1).text);
-        Assert.Equal(125f / dB.gameCharacters[1].expLvl[1], hub.header.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Image>().fillAmount, 3);
+        Assert.Equal(40f / dB.gameCharacters[1].expLvl[1], hub.header.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Image>().fillAmount, 3);
         Assert.Equal("340", Text(GameObject.FindWithTag("Gold"), 0).text);
         Assert.Equal(1, hub.currentStage);
         Assert.Equal(dB.battlebacks.Count - 1, hub.maxStages);
@@ -264,7 +265,7 @@ public class BattleSelectTests : GameTest
         Assert.False(hub.selectLanguageWindow.activeSelf);
         Assert.Equal(0, dB.systemOptions.language);
         Assert.Equal("Tienda", hub.translatables[2].textComponent[0].text);
-        Assert.Equal(dB.weapons[dB.gameCharacters[1].equippedWeapon].name[0], Text(GameObject.FindWithTag("EquipRoot"), 0, 1).text);
+        Assert.Equal(dB.weapons[dB.gameCharacters[1].equippedWeapon].name[0], Text(hub.EquipMenu, 0, 0, 1).text);
 
         hub.MuteBGM();
         hub.MuteSE();
