@@ -64,6 +64,7 @@ public class BattleSelectTests : GameTest
         dB.gold = 340;
         dB.systemOptions.language = 1;
         dB.gameCharacters[1].learnedTopSkills[0].newSkill = true;
+        dB.inventory.equipment.Add(new Equipment(2, 0, 1, Equipment.ItemType.Weapon, true));
         old.Save(0);
         Load("MainMenu");
         Host.Step();
@@ -85,8 +86,8 @@ public class BattleSelectTests : GameTest
         Assert.Equal(1, LitStars(hub));
         Assert.True(hub.leftButton.activeSelf);
         Assert.True(hub.rightButton.activeSelf);
-        Assert.True(hub.newGOs[0].activeSelf && hub.newGOs[1].activeSelf);
-        Assert.False(hub.newGOs[2].activeSelf || hub.newGOs[3].activeSelf);
+        Assert.True(hub.newGOs[0].activeSelf && hub.newGOs[1].activeSelf && hub.newGOs[3].activeSelf);
+        Assert.False(hub.newGOs[2].activeSelf || hub.newGOs[4].activeSelf);
         Assert.False(hub.tutoClicks.activeSelf);
         Assert.False(hub.EquipMenu.activeSelf || hub.ShopMenu.activeSelf);
         StepUntil(() => !hub.blackScreen.activeSelf);
