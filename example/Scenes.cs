@@ -6,5 +6,6 @@ public static class Scenes
     public static void Register()
     {
         Host.RegisterScene("MainMenu", MainMenuScene.Build);
+        Host.RegisterScene("Battle", BattleScene.Build);
     }
 }

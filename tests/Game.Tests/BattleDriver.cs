@@ -1,0 +1,204 @@
+using System;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// Plays the Battle scene's graphs, which are assets not written here: the battle FSM (it sets
+/// ActiveStateName and calls the BattleLoader methods each state calls on the events the code sends)
+/// and the battlers' animators (their StateMachineBehaviours and animation events).
+/// </summary>
+public class BattleDriver
+{
+    public readonly BattleLoader bl;
+    int seen;
+
+    public BattleDriver(BattleLoader loader) { bl = loader; }
+
+    /// <summary>A Database as the main menu leaves it, set for a battle as the hub's ToBattle sets it; then loads "Battle".</summary>
+    public static BattleDriver Load(int troop, int language = 1, Action<GameDatabase, BetweenScenes> setup = null)
+    {
+        GameObject go = UnityEngine.Object.Instantiate(DatabasePrefab.Asset);
+        UnityEngine.Object.DontDestroyOnLoad(go);
+        GameDatabase dB = go.GetComponent<GameDatabase>();
+        BetweenScenes bS = go.GetComponent<BetweenScenes>();
+        bS.troop = troop;
+        bS.battleback = 1;
+        bS.noNewGame = true;
+        dB.systemOptions.language = language;
+        setup?.Invoke(dB, bS);
+        SceneManager.LoadScene("Battle");
+        Host.Step();
+        return new BattleDriver(GameObject.FindWithTag("Loader").GetComponent<BattleLoader>());
+    }
+
+    public Fsm Fsm { get { return bl.battleManagerFSM.Fsm; } }
+    public string State { get { return Fsm.ActiveStateName; } set { Fsm.ActiveStateName = value; } }
+    public InBattleMovementAnimations PlayerMover { get { return bl.playerBattleMoveAnimScript; } }
+    public InBattleMovementAnimations EnemyMover { get { return bl.enemyBattleMoveAnimScript; } }
+
+    /// <summary>Steps until the code sends one of the events (counting from the last one taken) and returns it.</summary>
+    public string Await(params string[] events)
+    {
+        string found = null;
+        Assert.True(Host.StepUntil(() => (found = Next(events)) != null, 3000), "none of " + string.Join(", ", events) + " was sent");
+        return found;
+    }
+
+    string Next(string[] events)
+    {
+        for (int i = seen; i < Fsm.SentEvents.Count; i++)
+            if (Array.IndexOf(events, Fsm.SentEvents[i]) >= 0) { seen = i + 1; return Fsm.SentEvents[i]; }
+        return null;
+    }
+
+    /// <summary>Fade-in START, the countdown's START, the first turn: ends in "Player Turn".</summary>
+    public void Begin()
+    {
+        Idle(bl.playerAnimator);
+        Idle(bl.enemyAnimator);
+        Await("START");
+        bl.Countdown();
+        Await("START");
+        NextTurn();
+    }
+
+    /// <summary>"Prepare Turn": PrepareTurn; on the player's side CheckCC and "Player Turn".</summary>
+    public string NextTurn()
+    {
+        State = "Prepare Turn";
+        bl.PrepareTurn();
+        if (Await("PLAYER TURN", "ENEMY TURN") == "ENEMY TURN") return "ENEMY TURN";
+        State = "Check CC";
+        bl.CheckCC();
+        Await("READY");
+        PlayerTurn();
+        return "PLAYER TURN";
+    }
+
+    void PlayerTurn()
+    {
+        State = "Player Turn";
+        bl.EnableClick(true);
+        bl.EnableCardBlink();
+    }
+
+    /// <summary>A player's click on a card; on CLICK the FSM flips it and adds it to the combo. Returns NEXT CARD or ATTACK.</summary>
+    public string Flip(int card)
+    {
+        bl.cartas[card].GetComponent<CardManager>().OnClick();
+        Await("CLICK");
+        State = "Flip";
+        bl.VoltearCarta(bl.battleManagerFSM.FsmVariables.FindFsmInt("CurrentCard").Value, bl.battleManagerFSM.FsmVariables.FindFsmInt("ClickedSkill").Value);
+        bl.AddSkillToCombo(bl.battleManagerFSM.FsmVariables.FindFsmInt("CurrentCard").Value, bl.battleManagerFSM.FsmVariables.FindFsmInt("ClickedSkill").Value);
+        string e = Await("NEXT CARD", "ATTACK");
+        if (e == "NEXT CARD") PlayerTurn();
+        return e;
+    }
+
+    /// <summary>
+    /// The attack after ATTACK: each queued skill walks, swings and hits as its animations do, the
+    /// player walks back, the turn ends. Returns what EndTurn sends (NEXT TURN, WIN or LOSE).
+    /// </summary>
+    public string Attack()
+    {
+        State = "Attack";
+        bl.EnableClick(false);
+        bl.Attack();
+        Await("DO ATTACK");
+        State = "Check Attacks";
+        bl.CheckPossibleAttacks();
+        Await("ATTACK");
+        while (true)
+        {
+            State = "Do Attack";
+            bl.DoAttack();
+            if (Await("DO ATTACK", "TURN ENDED") == "TURN ENDED") break;
+            State = "PlayerAnimationWait";
+            Move(bl.playerAnimator, PlayerMover, bl.playerAnimator.GetInteger("Destination"));
+            new ReadyToAttack().OnStateEnter(bl.playerAnimator, default, 0);
+            Await("READY TO ATTACK");
+            while (bl.playerAnimator.GetBool("Attack"))
+            {
+                new AttackDone().OnStateEnter(bl.playerAnimator, default, 0);
+                if (!bl.playerAnimator.GetBool("Attack")) { Await("READY"); bl.StartCoroutine(bl.RangedWait()); }
+                if (bl.applySkillRanged) { PlayerMover.Projectile(0); Host.StepUntil(() => !PlayerMover.projectileExists); }
+                else PlayerMover.Hit();
+                EnemyReacts();
+            }
+            Await("READY");
+            State = "Next Skill";
+            bl.NextSkill();
+            Await("ATTACK");
+        }
+        State = "PlayerAnimationWait";
+        Move(bl.playerAnimator, PlayerMover, bl.playerAnimator.GetInteger("Destination"));
+        Await("MOVEMENT END");
+        Idle(bl.playerAnimator);
+        return EndTurn();
+    }
+
+    /// <summary>The enemy's turn after ENEMY TURN: anti-spam check, EnemyAttack, its walk, hit and walk back; returns what EndTurn sends.</summary>
+    public string EnemyTurn()
+    {
+        State = "Anti Spam";
+        bl.AntiSpamCheck();
+        Await("NEXT TURN");
+        State = "Enemy Attack";
+        bl.EnemyAttack();
+        Await("NEXT TURN");
+        State = "EnemyAnimationWait";
+        Animator a = bl.enemyAnimator;
+        new IdleReady().OnStateExit(a, default, 0);
+        if (a.triggers.Remove("Attack"))
+        {
+            new StartMovement { destination = StartMovement.Destination.FromInitialToClose }.OnStateEnter(a, default, 0);
+            Host.StepUntil(() => EnemyMover.position == InBattleMovementAnimations.Position.Close);
+            EnemyMover.Hit();
+            Await("MOVEMENT END");
+            new StartMovement { destination = StartMovement.Destination.FromCloseToInitial }.OnStateEnter(a, default, 0);
+            Host.StepUntil(() => EnemyMover.position == InBattleMovementAnimations.Position.Initial);
+        }
+        else if (a.triggers.Remove("RangedAttack"))
+        {
+            EnemyMover.ProjectileEnemy(0.2f);
+            Await("MOVEMENT END");
+        }
+        Idle(a);
+        if (bl.playerAnimator.triggers.Remove("Damage")) Idle(bl.playerAnimator);
+        return EndTurn();
+    }
+
+    /// <summary>"Turn End": ReadyToNextTurn, then EndTurn on END EVENT.</summary>
+    string EndTurn()
+    {
+        State = "Turn End";
+        bl.StartCoroutine(bl.ReadyToNextTurn());
+        Await("END EVENT");
+        bl.EndTurn();
+        return Await("NEXT TURN", "WIN", "LOSE");
+    }
+
+    /// <summary>A move state: StartMovement plays routes 0-2, the clip's MoveEntity event routes 3-4; steps until it arrives.</summary>
+    void Move(Animator a, InBattleMovementAnimations mover, int destination)
+    {
+        if (destination < 0) return;
+        new IdleReady().OnStateExit(a, default, 0);
+        if (destination <= 2) new StartMovement { destination = (StartMovement.Destination)destination }.OnStateEnter(a, default, 0);
+        else mover.MoveEntity(destination);
+        var to = destination == 1 || destination == 3 ? InBattleMovementAnimations.Position.Initial
+            : destination == 4 ? InBattleMovementAnimations.Position.Middle : InBattleMovementAnimations.Position.Close;
+        Assert.True(Host.StepUntil(() => mover.position == to, 600), "the battler did not arrive");
+    }
+
+    /// <summary>The enemy's damage or dodge clip ends back in Idle.</summary>
+    void EnemyReacts()
+    {
+        Animator a = bl.enemyAnimator;
+        if (a.triggers.Remove("Damage")) { new IdleReady().OnStateExit(a, default, 0); Idle(a); }
+        if (a.GetBool("Dodge")) new RemoveDodge().OnStateEnter(a, default, 0);
+    }
+
+    static void Idle(Animator a) { new IdleReady().OnStateEnter(a, default, 0); }
+}
