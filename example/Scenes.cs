@@ -7,5 +7,6 @@ public static class Scenes
     {
         Host.RegisterScene("MainMenu", MainMenuScene.Build);
         Host.RegisterScene("Battle", BattleScene.Build);
+        Host.RegisterScene("Credits", CreditsScene.Build);
     }
 }
