@@ -61,7 +61,7 @@ public static class DatabasePrefab
         BetweenScenes bS = go.AddComponent<BetweenScenes>();
         go.AddComponent<GooglePlayLogging>();
 
-        GameObject hitFx = HitEffect(), projectile = Projectile(), enemyModel = EnemyModel();
+        GameObject hitFx = HitEffect(), projectile = Projectile();
 
         dB.elements = new List<Elements> {
             new Elements(0, new[] { "Físico", "Physical" }),
@@ -109,14 +109,14 @@ public static class DatabasePrefab
         };
 
         dB.enemies = new List<Enemies> {
-            Enemy(0, "Slime", 120, 10, enemyModel, Rule(0, 20, 1), Rule(1, 22, 5, byTurn: new[] { 0, 3 })),
-            Enemy(1, "Scorpion", 220, 25, enemyModel, Rule(0, 20, 1), Rule(1, 24, 3, byTurn: new[] { 2, 4 }), Rule(2, 26, 6, byHp: 50, oneTime: true)),
-            Enemy(2, "Bandit", 160, 15, enemyModel, Rule(0, 20, 1), Rule(1, 27, 2, byTurn: new[] { 0, 2 })),
-            Enemy(3, "Training Dummy", 80, 0, enemyModel, Rule(0, 20, 1)),
-            Enemy(4, "Wisp", 180, 20, enemyModel, Rule(0, 27, 1), Rule(1, 23, 4, byTurn: new[] { 3, 0 }), Rule(2, 25, 2, byTurn: new[] { 0, 2 })),
-            Enemy(5, "Golem", 300, 40, enemyModel, Rule(0, 21, 1), Rule(1, 22, 5, byTurn: new[] { 1, 4 })),
-            Enemy(6, "Wraith", 260, 30, enemyModel, Rule(0, 25, 1), Rule(1, 26, 3, byTurn: new[] { 0, 3 }), Rule(2, 23, 6, byHp: 40, oneTime: true)),
-            Enemy(7, "Dragon", 400, 45, enemyModel, Rule(0, 21, 1), Rule(1, 24, 3, byTurn: new[] { 0, 3 }), Rule(2, 47, 8, byHp: 30, oneTime: true)),
+            Enemy(0, "Slime", 120, 10, EnemyModel("Slime"), Rule(0, 20, 1), Rule(1, 22, 5, byTurn: new[] { 0, 3 })),
+            Enemy(1, "Scorpion", 220, 25, EnemyModel("Scorpion"), Rule(0, 20, 1), Rule(1, 24, 3, byTurn: new[] { 2, 4 }), Rule(2, 26, 6, byHp: 50, oneTime: true)),
+            Enemy(2, "Bandit", 160, 15, EnemyModel("Bandit"), Rule(0, 20, 1), Rule(1, 27, 2, byTurn: new[] { 0, 2 })),
+            Enemy(3, "Training Dummy", 80, 0, EnemyModel("Training Dummy"), Rule(0, 20, 1)),
+            Enemy(4, "Wisp", 180, 20, EnemyModel("Wisp"), Rule(0, 27, 1), Rule(1, 23, 4, byTurn: new[] { 3, 0 }), Rule(2, 25, 2, byTurn: new[] { 0, 2 })),
+            Enemy(5, "Golem", 300, 40, Golem(), Rule(0, 21, 1), Rule(1, 22, 5, byTurn: new[] { 1, 4 })),
+            Enemy(6, "Wraith", 260, 30, EnemyModel("Wraith"), Rule(0, 25, 1), Rule(1, 26, 3, byTurn: new[] { 0, 3 }), Rule(2, 23, 6, byHp: 40, oneTime: true)),
+            Enemy(7, "Dragon", 400, 45, Dragon(hitFx, projectile), Rule(0, 21, 1), Rule(1, 24, 3, byTurn: new[] { 0, 3 }), Rule(2, 47, 8, byHp: 30, oneTime: true)),
         };
 
         dB.troops = new List<Troops> {
@@ -410,18 +410,33 @@ public static class DatabasePrefab
     }
 
     /// <summary>
-    /// The enemy model BattleLoader instantiates under the enemy battler's first child: an
-    /// Animator and an InBattleMovementAnimations (not the player's), a child tagged "Target" for
-    /// hit effects and a "Caster" child its projectiles start from.
+    /// Each enemy's model, the prefab BattleLoader instantiates under the enemy battler's first
+    /// child: see BattleScene.EnemyModel (Animator and mover on the root, "Target", "Caster", two
+    /// sounds for the throw and rage events).
     /// </summary>
-    static GameObject EnemyModel()
+    static GameObject EnemyModel(string name)
     {
-        GameObject go = new GameObject("Enemy model");
-        go.AddComponent<Animator>();
-        InBattleMovementAnimations move = go.AddComponent<InBattleMovementAnimations>();
-        move.player = false;
-        Build.Obj("Target", go.transform, tag: "Target");
-        move.caster = Build.Obj("Caster", go.transform);
+        return BattleScene.EnemyModel(name);
+    }
+
+    /// <summary>The golem jumps into place (ArmorEvents.Jump) with its shadow projector.</summary>
+    static GameObject Golem()
+    {
+        GameObject go = EnemyModel("Golem");
+        ArmorEvents jump = go.AddComponent<ArmorEvents>();
+        jump.shadow = Build.Obj("Shadow", go.transform);
+        jump.shadow.AddComponent<Projector>();
+        jump.initPos = new Vector3(0, 3, 0);
+        return go;
+    }
+
+    /// <summary>The dragon's special (DragonSpecialEvents) rains projectiles that burst on the player.</summary>
+    static GameObject Dragon(GameObject burst, GameObject projectile)
+    {
+        GameObject go = EnemyModel("Dragon");
+        DragonSpecialEvents special = go.AddComponent<DragonSpecialEvents>();
+        special.destroyProjectile = projectile;
+        special.animEffect = burst;
         return go;
     }
 }

@@ -29,7 +29,7 @@ public class BattleDriver
         dB.systemOptions.language = language;
         setup?.Invoke(dB, bS);
         SceneManager.LoadScene("Battle");
-        Host.Step();
+        Host.Step(2);
         return new BattleDriver(GameObject.FindWithTag("Loader").GetComponent<BattleLoader>());
     }
 
@@ -144,7 +144,14 @@ public class BattleDriver
     {
         State = "Anti Spam";
         bl.AntiSpamCheck();
-        Await("NEXT TURN");
+        if (Await("NEXT TURN", "DO ANTISPAM") == "DO ANTISPAM")
+        {
+            State = "Anti Spam Animation";
+            AntiSpamEnd clip = new AntiSpamEnd();
+            clip.OnStateEnter(bl.enemyAnimator, default, 0);
+            clip.OnStateExit(bl.enemyAnimator, default, 0);
+            Await("ANTISPAM END");
+        }
         State = "Enemy Attack";
         bl.EnemyAttack();
         Await("NEXT TURN");
