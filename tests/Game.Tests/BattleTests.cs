@@ -20,6 +20,18 @@ public class BattleTests : GameTest
         for (int i = 0; i < skills.Length; i++) bl.cartas[i].GetComponent<CardManager>().skill = skills[i];
     }
 
+    /// <summary>A battle with the slime whose first cards hold these skill slots, flipped in order up to the ATTACK.</summary>
+    static BattleDriver Flipped(params int[] skills)
+    {
+        BattleDriver d = BattleDriver.Load(0);
+        d.Begin();
+        Deal(d.bl, skills);
+        string sent = null;
+        for (int i = 0; i < skills.Length; i++) sent = d.Flip(i);
+        Assert.Equal("ATTACK", sent);
+        return d;
+    }
+
     [Fact]
     public void NewGameFromTheMainMenuArrivesInTheTutorialBattle()
     {
@@ -108,7 +120,9 @@ public class BattleTests : GameTest
         Assert.Same(bl.databaseScript.skills[3].skillImage, bl.cartas[0].GetComponent<Image>().sprite);
         Assert.Equal(1, bl.repeatedCards[0]);
 
-        bl.cartas[0].GetComponent<CardManager>().OnClick();
+        first.OnClick();
+        Host.Step(10);
+        Assert.Single(d.Fsm.SentEvents, "CLICK");
         Assert.Equal("NEXT CARD", d.Flip(1));
         Assert.Equal("Pair!", bl.pairMessage.GetComponent<TMP_Text>().text);
         Assert.Equal("NEXT CARD", d.Flip(2));
@@ -142,14 +156,8 @@ public class BattleTests : GameTest
     [Fact]
     public void ThePlayersAttackWalksHitsTheEnemyAfterArmourAndEndsTheTurn()
     {
-        BattleDriver d = BattleDriver.Load(0);
+        BattleDriver d = Flipped(0, 0, 2, 1);
         BattleLoader bl = d.bl;
-        d.Begin();
-        Deal(bl, 0, 0, 2, 1);
-        d.Flip(0);
-        d.Flip(1);
-        d.Flip(2);
-        Assert.Equal("ATTACK", d.Flip(3));
         Assert.Equal("NEXT TURN", d.Attack());
         // Slash (10 + sword 5) less the slime's 10% armour = 14, twice; Fireball is magic: 12, no
         // armour; Double Cut (14 + 5) less 1 = 18.
@@ -165,15 +173,9 @@ public class BattleTests : GameTest
     [Fact]
     public void AnAttackThatKillsStopsAtTheKillingBlowAndWins()
     {
-        BattleDriver d = BattleDriver.Load(0);
+        BattleDriver d = Flipped(0, 0, 0, 1);
         BattleLoader bl = d.bl;
-        d.Begin();
         bl.enemyCurrentHP = 20;
-        Deal(bl, 0, 0, 0, 1);
-        d.Flip(0);
-        d.Flip(1);
-        d.Flip(2);
-        Assert.Equal("ATTACK", d.Flip(3));
         Assert.Equal("WIN", d.Attack());
         Assert.Equal(new[] { 2 }, bl.possibleSkillAttacks);
         Assert.Equal(20 - 28, bl.enemyCurrentHP);
@@ -200,12 +202,8 @@ public class BattleTests : GameTest
     [Fact]
     public void TheEnemysTurnHitsThePlayerAfterArmourAndHandsTheTurnBack()
     {
-        BattleDriver d = BattleDriver.Load(0);
+        BattleDriver d = Flipped(0, 1);
         BattleLoader bl = d.bl;
-        d.Begin();
-        Deal(bl, 0, 1);
-        d.Flip(0);
-        d.Flip(1);
         d.Attack();
         Assert.Equal("ENEMY TURN", d.NextTurn());
         Assert.Equal("NEXT TURN", d.EnemyTurn());
