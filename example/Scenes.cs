@@ -7,6 +7,7 @@ public static class Scenes
     {
         Host.RegisterScene("MainMenu", MainMenuScene.Build);
         Host.RegisterScene("BattleSelect", BattleSelectScene.Build);
+        Host.RegisterScene("Battle", BattleScene.Build);
         Host.RegisterScene("Credits", CreditsScene.Build);
     }
 }
