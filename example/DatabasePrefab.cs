@@ -112,7 +112,7 @@ public static class DatabasePrefab
             Enemy(0, "Slime", 120, 10, EnemyModel("Slime"), Rule(0, 20, 1), Rule(1, 22, 5, byTurn: new[] { 0, 3 })),
             Enemy(1, "Scorpion", 220, 25, EnemyModel("Scorpion"), Rule(0, 20, 1), Rule(1, 24, 3, byTurn: new[] { 2, 4 }), Rule(2, 26, 6, byHp: 50, oneTime: true)),
             Enemy(2, "Bandit", 160, 15, EnemyModel("Bandit"), Rule(0, 20, 1), Rule(1, 27, 2, byTurn: new[] { 0, 2 })),
-            Enemy(3, "Training Dummy", 80, 0, EnemyModel("Training Dummy"), Rule(0, 20, 1)),
+            Enemy(3, "Training Dummy", 400, 0, EnemyModel("Training Dummy"), Rule(0, 20, 1)),
             Enemy(4, "Wisp", 180, 20, EnemyModel("Wisp"), Rule(0, 27, 1), Rule(1, 23, 4, byTurn: new[] { 3, 0 }), Rule(2, 25, 2, byTurn: new[] { 0, 2 })),
             Enemy(5, "Golem", 300, 40, Golem(), Rule(0, 21, 1), Rule(1, 22, 5, byTurn: new[] { 1, 4 })),
             Enemy(6, "Wraith", 260, 30, EnemyModel("Wraith"), Rule(0, 25, 1), Rule(1, 26, 3, byTurn: new[] { 0, 3 }), Rule(2, 23, 6, byHp: 40, oneTime: true)),
@@ -219,6 +219,7 @@ public static class DatabasePrefab
 
         // The tutorial puts this potion in slot 5; BattleLoader sets its damage (the heal).
         s[50] = Special(50, "Poción de práctica", "Training Potion", 10, 0, 0, 0, 1);
+        s[50].projectile = projectile; // the potion the hero throws to himself
         return s;
     }
 

@@ -260,9 +260,9 @@ public partial class BattleLoader : MonoBehaviour {
 			StartCoroutine(StaticFunctions.LevelUp(rewards.transform.GetChild(3).GetChild(3).gameObject));
 			charLevel += 1;
 
-			// Max HP grows by 10 per level above 1. For example, level 4 adds 30 on top of the
-			// base and gear HP.
-			playerMaxHP = databaseScript.gameCharacters[1].baseHp + databaseScript.gameCharacters[1].gearHp + 10 * (charLevel - 1);
+			// Max HP grows by 10 per level gained: the stored base HP already holds the earlier
+			// levels. For example, three levels add 30 on top of the base and gear HP.
+			playerMaxHP = databaseScript.gameCharacters[1].baseHp + databaseScript.gameCharacters[1].gearHp + 10 * (charLevel - databaseScript.gameCharacters[1].level);
 			playerHpBarManager.bar.fillAmount = 1f;
 			playerHpBarManager.bar.color = playerHpBarManager.fullColor;
 			playerHpNumbers.text = playerMaxHP + " / " + playerMaxHP;

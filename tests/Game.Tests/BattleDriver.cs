@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using TMPro;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -184,7 +186,7 @@ public class BattleDriver
         bl.StartCoroutine(bl.ReadyToNextTurn());
         Await("END EVENT");
         bl.EndTurn();
-        return Await("NEXT TURN", "WIN", "LOSE");
+        return Await("NEXT TURN", "WIN", "LOSE", "PLAYER TURN TUTORIAL");
     }
 
     /// <summary>A move state: StartMovement plays routes 0-2, the clip's MoveEntity event routes 3-4; steps until it arrives.</summary>
@@ -208,4 +210,83 @@ public class BattleDriver
     }
 
     static void Idle(Animator a) { new IdleReady().OnStateEnter(a, default, 0); }
+
+    // ---------------------------------------------------------------- the end of a battle and the tutorial
+
+    /// <summary>The "Win" state: Win counts the rewards up until READY (the player then taps on to LoadBattleSelect).</summary>
+    public void Win()
+    {
+        State = "Win";
+        bl.Win();
+        Await("READY");
+    }
+
+    /// <summary>A finger lifts; the FSM's tutorial states call Touch every frame.</summary>
+    public void Tap()
+    {
+        Input.AddTouch(new Touch { phase = TouchPhase.Ended });
+        Host.Step();
+        bl.Touch();
+    }
+
+    /// <summary>The tutorial texts the player tapped past, in order.</summary>
+    public readonly List<string> Shown = new List<string>();
+
+    /// <summary>Waits until the next tutorial text is whole (and its arrow up, unless the step has none), then taps.</summary>
+    public void Read(bool arrow = true)
+    {
+        TMP_Text t = bl.infoMainText;
+        string last = Shown.Count > 0 ? Shown[Shown.Count - 1] : null;
+        Assert.True(Host.StepUntil(() => bl.infoMain.activeSelf && t.text != last && t.maxVisibleCharacters == t.textInfo.characterCount
+            && (!arrow || bl.textArrow.activeSelf), 600), "the tutorial text did not finish");
+        Host.StepSeconds(0.3f);
+        Shown.Add(t.text);
+        Tap();
+    }
+
+    /// <summary>Turns a card once the tutorial lets the player click.</summary>
+    string TapCard(int card)
+    {
+        Assert.True(Host.StepUntil(() => bl.canClick && State == "Player Turn", 600), "the tutorial did not let the player click");
+        return Flip(card);
+    }
+
+    /// <summary>
+    /// The tutorial battle as a player follows it, up to TUTO INSTA WIN: taps past each text, turns
+    /// the cards it points at, attacks, turns a free combo, then drinks the potion it offers.
+    /// </summary>
+    public void Tutorial()
+    {
+        Idle(bl.playerAnimator);
+        Idle(bl.enemyAnimator);
+        Await("START");
+        bl.Countdown();
+        Await("START");
+        NextTurn();
+        Read();                                          // Welcome
+        Assert.Equal("NEXT CARD", TapCard(0));
+        Read();
+        Assert.Equal("ATTACK", TapCard(1));
+        Read();                                          // no pair: the step sends DO ATTACK
+        Assert.Equal("PLAYER TURN TUTORIAL", Attack());
+        NextTurn();
+        Assert.Equal("NEXT CARD", TapCard(5));
+        Read();
+        Assert.Equal("NEXT CARD", TapCard(0));           // the pair
+        Read();                                          // a free combo
+        for (int c = 1; TapCard(c) == "NEXT CARD"; c = c == 4 ? 6 : c + 1) { }
+        Assert.Equal("PLAYER TURN TUTORIAL", Attack());
+        NextTurn();
+        Read();                                          // the enemy's blow, then the special skill
+        Read();
+        Assert.True(Host.StepUntil(() => bl.canClick, 600));
+        bl.SpecialSkillClick(0);
+        bl.playerCursor.GetComponent<SpecialSkillData>().MouseUp();
+        Assert.True(bl.playerAnimator.triggers.Remove("UseItem"));
+        PlayerMover.GetItem();                           // the clip's events
+        PlayerMover.Use();
+        Read();                                          // the effect
+        Read(false);                                     // victory
+        Await("TUTO INSTA WIN");
+    }
 }
