@@ -167,4 +167,151 @@ public class BattleEndTests : GameTest
         Assert.True(owned[1].newItem);
         Assert.Equal(signedIn, SignInStandIn.Progress.ContainsKey("ACHIEVEMENT_ID_PLACEHOLDER_3"));
     }
+
+    [Fact]
+    public void LosingMarksTheEnemySeenSavesAndOpensTheHub()
+    {
+        BattleDriver d = BattleDriver.Load(0);
+        BattleLoader bl = d.bl;
+        d.Begin();
+        bl.nextTurn = 1;
+        bl.playerCurrentHP = 5;
+        d.NextTurn();
+        Assert.Equal("LOSE", d.EnemyTurn());
+        d.State = "Lose";
+        bl.Lose();
+        bl.GameOver();
+        StepUntil(() => Host.ActiveScene == "BattleSelect");
+        Assert.Equal(-1, bl.betweenScenes.receivedRanks[1]);
+        Assert.Equal(-1, bl.betweenScenes.Load(0).receivedRanks[1]);
+    }
+
+    [Theory]
+    [InlineData(true, "BattleSelect")]
+    [InlineData(false, "MainMenu")]
+    public void LeavingTheTutorialBattleRestoresTheSpecialSkillOrReturnsANewGameToTheMenu(bool noNewGame, string scene)
+    {
+        BattleDriver d = BattleDriver.Load(DatabasePrefab.TutorialTroop, setup: (dB, bS) => bS.noNewGame = noNewGame);
+        d.Await("START");
+        d.bl.Countdown();
+        d.Await("START");
+        Assert.Equal(50, Hero(d.bl).equippedSkills[5].equippedSkill);
+        d.bl.ReloadLevel();
+        StepUntil(() => Host.ActiveScene == scene);
+        if (noNewGame) Assert.Equal(11, Hero(d.bl).equippedSkills[5].equippedSkill);
+    }
+
+    [Fact]
+    public void TheClockRunsAndTheRankDropsAtEachLimitUntilTheBattleEnds()
+    {
+        BattleDriver d = BattleDriver.Load(0);
+        BattleLoader bl = d.bl;
+        d.Begin();
+        Host.StepSeconds(61);
+        Assert.Equal("01:01", bl.timerText.text);
+        Assert.Equal("<color=white>4</color=white><sprite=0> 02:00", bl.rankText.text);
+        Assert.Equal(Color.yellow, bl.rankText.color);
+        Host.StepSeconds(60);
+        Assert.Equal("<color=white>3</color=white><sprite=0> 03:00", bl.rankText.text);
+        Assert.Equal(Color.green, bl.rankText.color);
+        Host.StepSeconds(60);
+        Assert.Equal("<color=white>2</color=white><sprite=0> 04:00", bl.rankText.text);
+        Assert.Equal(Color.cyan, bl.rankText.color);
+        Host.StepSeconds(60);
+        Assert.Equal("<color=white>1</color=white><sprite=0> -- : --", bl.rankText.text);
+        Assert.Equal(Color.grey, bl.rankText.color);
+        bl.enemyDead = true;
+        string stopped = bl.timerText.text;
+        Host.StepSeconds(2);
+        Assert.Equal(stopped, bl.timerText.text);
+        Assert.Equal("04:01", stopped);
+    }
+
+    [Fact]
+    public void TheTutorialBattleWalksItsStepsToAnInstantWinThatOnlyShowsItsCard()
+    {
+        BattleDriver d = BattleDriver.Load(DatabasePrefab.TutorialTroop, setup: (dB, bS) => bS.battleback = 0);
+        BattleLoader bl = d.bl;
+        Assert.False(bl.UIRoot.transform.GetChild(1).gameObject.activeSelf);   // no clock
+        d.Tutorial();
+        string[] arrowSteps = { "Welcome", "Skill card", "No pair", "Remember", "Combo", "Enemy", "Special", "Effect", "Victory" };
+        Assert.Equal(arrowSteps.Select(n => bl.tutoStrings.First(t => t.name == n).tutoStrings[1]), d.Shown);
+        Assert.Equal("Good job!", bl.rewardsHeaderText.text);
+        Assert.Equal(11, Hero(bl).equippedSkills[5].equippedSkill);
+        Assert.Equal(bl.playerMaxHP, bl.playerCurrentHP);                    // weakened, then the potion
+        TutoHighlight highlight = bl.specialSkillGO.transform.GetChild(0).GetComponent<TutoHighlight>();
+        Assert.True(highlight.stop);
+        Assert.False(highlight.enabled);
+
+        d.Win();
+        Assert.Equal(new[] { true, true, true, true, true }, Stars(bl));
+        Assert.Same(bl.databaseScript.skills[12].skillImage, bl.loot.transform.GetChild(4).GetComponent<Image>().sprite);
+        Assert.Equal(0, bl.databaseScript.cards);
+        Assert.True(Hero(bl).equippedSkills[6].lockedSkill);
+    }
+
+    [Fact]
+    public void ATouchDuringTheTypewriterShowsTheWholeTextAndOnlyOneLiftedFingerCounts()
+    {
+        BattleDriver d = BattleDriver.Load(DatabasePrefab.TutorialTroop);
+        BattleLoader bl = d.bl;
+        TMP_Text text = bl.infoMainText;
+        d.Await("START");
+        bl.Countdown();
+        StepUntil(() => text.maxVisibleCharacters is > 2 and < 10);
+        Input.AddTouch(new Touch { phase = TouchPhase.Ended });
+        Input.AddTouch(new Touch { fingerId = 1, phase = TouchPhase.Ended });
+        Host.Step();
+        bl.Touch();
+        Host.Step();
+        Assert.True(text.maxVisibleCharacters < text.textInfo.characterCount);
+        d.Tap();
+        Host.Step();
+        Assert.Equal(text.textInfo.characterCount, text.maxVisibleCharacters);
+        Assert.True(bl.textArrow.activeSelf);
+    }
+
+    [Fact]
+    public void PauseExitWindowAndMuteButtonsInBattle()
+    {
+        BattleDriver d = BattleDriver.Load(0);
+        BattleLoader bl = d.bl;
+        d.Begin();
+        bl.OpenExitWindow();
+        Assert.True(bl.exitWindow.activeSelf);
+        bl.OpenExitWindow();
+        Assert.False(bl.exitWindow.activeSelf);
+
+        bl.MuteBGM();
+        Assert.True(bl.betweenScenes.bgmMuted && bl.bgm.transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(DatabasePrefab.BGMmixer.GetFloat("musicVolume", out float music) && music == -80f);
+        bl.MuteBGM();
+        Assert.False(bl.betweenScenes.bgmMuted);
+        Assert.True(DatabasePrefab.BGMmixer.GetFloat("musicVolume", out music) && music == 0f);
+        bl.MuteSE();
+        Assert.True(bl.betweenScenes.seMuted);
+        Assert.Same(bl.se.GetComponent<SoundOff>().muteSound, bl.se.GetComponent<Image>().sprite);
+        Assert.True(DatabasePrefab.SEmixer.GetFloat("sfxVolume", out float sfx) && sfx == -80f);
+        bl.MuteSE();
+        Assert.Same(bl.se.GetComponent<SoundOff>().sound, bl.se.GetComponent<Image>().sprite);
+
+        PauseGame pause = UnityEngine.Object.FindObjectOfType<PauseGame>();
+        pause.Pause();
+        Host.Step();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(bl.pauseSreen.activeSelf && pause.transform.GetChild(2).gameObject.activeSelf);
+        Assert.Same(pause.pauseSprites[1], pause.GetComponent<Image>().sprite);
+        string clock = bl.timerText.text;
+        Host.StepSeconds(2);
+        Assert.Equal(clock, bl.timerText.text);
+        pause.Pause();
+        Host.Step();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(bl.pauseSreen.activeSelf || pause.transform.GetChild(0).gameObject.activeSelf);
+        pause.Pause();
+        pause.Unpause();
+        Host.Step();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(pause.paused);
+    }
 }
