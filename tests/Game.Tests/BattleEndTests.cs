@@ -314,4 +314,142 @@ public class BattleEndTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.False(pause.paused);
     }
+
+    [Fact]
+    public void TheDragonsSpecialRisesRainsProjectilesThatHitAndShakeThenItFliesOut()
+    {
+        BattleDriver d = BattleDriver.Load(7);
+        BattleLoader bl = d.bl;
+        d.Begin();
+        bl.nextTurn = 1;
+        Assert.Equal("ENEMY TURN", d.NextTurn());
+        d.State = "Enemy Attack";
+        bl.EnemyAttack();
+        Assert.Equal(21, bl.enemySkill);                                   // Slam shakes the camera
+        DragonSpecialEvents dragon = bl.enemyAnimator.GetComponent<DragonSpecialEvents>();
+        Transform cam = Camera.main.transform;
+        dragon.LiftToMid();
+        Host.StepSeconds(1.1f);
+        Assert.Equal(-2f, dragon.transform.position.y, 3);
+        StepUntil(() => bl.playerCurrentHP < bl.playerMaxHP);
+        Assert.True(Camera.main.GetComponent<CameraShake>().enabled);
+        StepUntil(() => !Camera.main.GetComponent<CameraShake>().enabled);
+        Assert.Equal(Vector3.zero, cam.localEulerAngles);
+        StepUntil(() => bl.playerTarget.transform.Cast<Transform>().Any(t => t.name.StartsWith("Hit FX")));   // the bursts
+        Host.StepSeconds(8);
+        Assert.Contains("DestroyDone", bl.enemyAnimator.triggers);
+        Assert.Equal(0f, dragon.transform.localPosition.y, 3);
+        Assert.DoesNotContain(bl.enemyBattler.transform.Cast<Transform>(), t => t.name.StartsWith("Projectile"));
+
+        dragon.FlyOut();
+        Host.StepSeconds(1f);
+        Assert.True(dragon.transform.localPosition.y > 10f);
+        Host.StepSeconds(1f);
+        Assert.False(dragon.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheGolemJumpsIntoPlaceWithItsShadowAndTurns()
+    {
+        BattleLoader bl = BattleDriver.Load(5).bl;
+        ArmorEvents golem = bl.enemyAnimator.GetComponent<ArmorEvents>();
+        Assert.Equal(new Vector3(0, 3, 0), golem.transform.localPosition);
+        Assert.False(golem.shadow.activeSelf);
+        golem.Jump();
+        Host.StepSeconds(0.6f);
+        Assert.Equal(golem.combatPos, golem.transform.localPosition);
+        Assert.True(golem.shadow.activeSelf);
+        Assert.Equal(20f, golem.sPro.fieldOfView);
+        Host.StepSeconds(0.5f);
+        Assert.True(bl.enemyAnimator.GetBool("Turn"));
+        Host.StepSeconds(0.6f);
+        Assert.False(bl.enemyAnimator.GetBool("Turn"));
+        Assert.Equal(90f, golem.transform.localEulerAngles.y, 2);
+    }
+
+    [Fact]
+    public void TheHerosEyesCloseAndBlinkAndHisFaceFollowsTheAnimatorStates()
+    {
+        BattleLoader bl = BattleDriver.Load(0).bl;
+        Animator a = bl.playerAnimator;
+        Parpados eyes = a.GetComponent<Parpados>();
+        SkinnedMeshRenderer lids = eyes.parpados.GetComponent<SkinnedMeshRenderer>();
+        new CloseEyes().OnStateEnter(a, default, 0);
+        Host.StepSeconds(1.1f);
+        Assert.True(eyes.stopIdle && eyes.parpados.activeSelf);
+        Assert.Equal(100f, lids.GetBlendShapeWeight(0));
+        new CloseAndOpen().OnStateEnter(a, default, 0);
+        Host.StepSeconds(1f);
+        Assert.False(eyes.stopIdle || eyes.parpados.activeSelf);
+        Assert.Equal(0f, lids.GetBlendShapeWeight(0));
+
+        Material face = a.transform.Cast<Transform>().First(t => t.tag == "Armor1").GetComponent<Renderer>().materials[0];
+        new ChangeFace { face = ChangeFace.Faces.Angry }.OnStateEnter(a, default, 0);
+        Assert.Equal(new Vector2(0, 0.8f), face.GetTextureOffset("_BaseTex"));
+        a.SetFloat("Weak", 0.8f);
+        new ChangeFace { face = ChangeFace.Faces.Happy }.OnStateEnter(a, default, 0);
+        Assert.Equal(new Vector2(0, 0.2f), face.GetTextureOffset("_BaseTex"));   // weak: no smile
+
+        ChangeFaceUpdate update = new ChangeFaceUpdate();
+        update.OnStateEnter(a, default, 0);
+        Assert.Equal(Vector2.zero, face.GetTextureOffset("_BaseTex"));
+        update.OnStateUpdate(a, default, 0);
+        Assert.Equal(new Vector2(0, 0.2f), face.GetTextureOffset("_BaseTex"));
+        update.OnStateExit(a, default, 0);
+        new ChangeFace { face = ChangeFace.Faces.Sad }.OnStateEnter(a, default, 0);
+        update.OnStateUpdate(a, default, 0);
+        Assert.Equal(new Vector2(0, 0.6f), face.GetTextureOffset("_BaseTex"));
+    }
+
+    [Fact]
+    public void StateBehavioursClearFlagsPlaceAndStopAnimatorsAndAntiResetRestoresAReenabledOne()
+    {
+        BattleLoader bl = BattleDriver.Load(0).bl;
+        Animator a = bl.enemyAnimator;
+        a.SetBool("Dodge", true);
+        a.SetBool("Dead", true);
+        new RemoveDodge().OnStateEnter(a, default, 0);
+        new RemoveDead().OnStateEnter(a, default, 0);
+        Assert.False(a.GetBool("Dodge") || a.GetBool("Dead"));
+        new StateEntry().OnStateEnter(a, default, 0);
+        Assert.Equal(new Vector3(2.87f, -0.97f, -0.25f), a.transform.localPosition);
+        new DisableAnimator().OnStateExit(a, default, 0);
+        Assert.False(a.enabled);
+
+        a.enabled = true;
+        a.SetBool("Dodge", true);
+        a.Play("Dodge", 0, 0f);
+        a.gameObject.AddComponent<AnimatorAntiReset>();
+        a.gameObject.SetActive(false);
+        a.SetBool("Dodge", false);                                        // a disabled animator forgets its values
+        a.Play("Idle", 0, 0f);
+        a.gameObject.SetActive(true);
+        Assert.True(a.GetBool("Dodge"));
+        Assert.Equal(Animator.StringToHash("Dodge"), a.GetCurrentAnimatorStateInfo(0).fullPathHash);
+    }
+
+    [Fact]
+    public void TheDebugCardCyclesTheEquippedSkillsAndDealsItToEveryCard()
+    {
+        BattleDriver d = BattleDriver.Load(0);
+        BattleLoader bl = d.bl;
+        DebugCheats cheats = bl.UIRoot.GetComponentInChildren<DebugCheats>(true);
+        cheats.gameObject.SetActive(true);
+        Host.Step();
+        GameCharacters hero = Hero(bl);
+        cheats.Change(true);                                              // ignored: no clicks before the player's turn
+        Assert.Equal(0, cheats.currentSkill);
+        d.Begin();
+        cheats.Change(false);
+        Assert.Equal(4, cheats.currentSkill);
+        Host.StepSeconds(0.3f);
+        cheats.Change(true);
+        Host.StepSeconds(0.3f);
+        cheats.Change(true);
+        Host.StepSeconds(0.3f);
+        Assert.Equal(1, cheats.currentSkill);
+        Assert.Same(bl.databaseScript.skills[hero.equippedSkills[1].equippedSkill].skillImage, cheats.GetComponent<Image>().sprite);
+        cheats.CardClick();
+        Assert.All(bl.cartas, c => Assert.Equal(1, c.GetComponent<CardManager>().skill));
+    }
 }
