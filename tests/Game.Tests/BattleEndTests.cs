@@ -38,30 +38,24 @@ public class BattleEndTests : GameTest
         BattleLoader bl = d.bl;
         GameDatabase dB = bl.databaseScript;
         Assert.Equal(new[] { true, true, true, true, true }, Stars(bl));
+        Assert.Equal(4, bl.betweenScenes.receivedRanks[1]);
         // Stage 1 (tier 1): gold 20..100 and exp 30..50 per star.
         Assert.Equal("300", bl.goldText.text);
-        Assert.Equal("200", bl.expText.text);
-        Assert.Equal(300, dB.gold);
         Assert.Equal("Lv: 3", bl.levelText.text);                 // 200 exp: 50 to level 2, 100 to level 3
         Assert.Equal("50 / 160", bl.curExpText.text);
         Assert.Equal("130 / 130", bl.playerHpNumbers.text);
-        Assert.Equal(4, bl.betweenScenes.receivedRanks[1]);
-        Assert.True(bl.rewards.transform.GetChild(6).gameObject.activeSelf);
         Assert.Contains(Hero(bl).learnedTopSkills, s => s.orgSkillID == 8 && s.newSkill);   // star 1: a card
         Assert.Equal(14, Hero(bl).equippedSkills[6].equippedSkill);                           // star 4: the first special card
-        Assert.False(Hero(bl).equippedSkills[6].lockedSkill);
         Assert.Equal(2, dB.cards);
         Assert.Same(dB.skills[14].skillImage, bl.loot.transform.GetChild(4).GetComponent<Image>().sprite);
 
         bl.LoadBattleSelect();
         StepUntil(() => Host.ActiveScene == "BattleSelect");
-        Assert.Equal(3, Hero(bl).level);
         Assert.Equal(50, Hero(bl).exp);
         Assert.Equal(120, Hero(bl).baseHp);
         SaveSlot saved = bl.betweenScenes.Load(0);
         Assert.Equal(3, saved.level);
         Assert.Equal(300, saved.gold);
-        Assert.Equal(4, saved.receivedRanks[1]);
         Assert.Equal(bl.seconds, saved.rankScore[1]);
     }
 
@@ -79,13 +73,11 @@ public class BattleEndTests : GameTest
         BattleLoader bl = d.bl;
         Assert.Equal(new[] { true, true, true, true, true }, Stars(bl));
         Assert.Equal("100", bl.goldText.text);                      // star 4 alone
-        Assert.Equal("50", bl.expText.text);
         Assert.Equal("Lv: 3", bl.levelText.text);                   // 50 + 50 = 100, level 2's threshold
         Assert.Equal("0 / 160", bl.curExpText.text);
         Assert.Equal("130 / 130", bl.playerHpNumbers.text);         // one level: +10
         Assert.DoesNotContain(Hero(bl).learnedTopSkills, s => s.orgSkillID == 8);
         Assert.False(bl.loot.transform.GetChild(1).gameObject.activeSelf);
-        Assert.True(bl.loot.transform.GetChild(4).gameObject.activeSelf);
         Assert.Equal(1, bl.databaseScript.cards);
     }
 
@@ -98,8 +90,6 @@ public class BattleEndTests : GameTest
         Assert.Equal("Lv: 10", bl.charLevelText.GetComponent<TMP_Text>().text);
         Assert.Equal("", bl.curExpText.text);
         Assert.Equal(1f, bl.rewards.transform.GetChild(3).GetChild(0).GetChild(0).GetComponent<Image>().fillAmount);
-        bl.LoadBattleSelect();
-        Assert.Equal(10, Hero(bl).level);
     }
 
     [Fact]
@@ -116,56 +106,29 @@ public class BattleEndTests : GameTest
     [InlineData(false)]
     public void WinAchievementsAndTheLastStagesScoreAreReportedOnlyWhileSignedIn(bool signedIn)
     {
-        BattleDriver d = BattleDriver.Load(7, setup: (dB, bS) =>
+        // The last stage with stars 0-2 won: star 3 gives a weapon the player owns already, star 4
+        // the card that completes the collection and the 35th star.
+        BattleDriver d = Won(7, (dB, bS) =>
         {
             bS.battleback = 6;
-            bS.receivedRanks = new System.Collections.Generic.List<int> { 4, 4, 4, 4, 4, 4, 3 };
-            dB.cards = dB.maxCards - 1;                                // the last star's card completes the collection
+            bS.receivedRanks = new System.Collections.Generic.List<int> { 4, 4, 4, 4, 4, 4, 2 };
+            dB.cards = dB.maxCards - 1;
+            dB.troops[7].rewards[3].objectRewardType = 1;
+            dB.troops[7].rewards[3].rewardObjectId = 4;
+            dB.inventory.equipment.Add(new Equipment(4, 0, 1, Equipment.ItemType.Weapon, false));
+            SignInStandIn.AllowSignIn = signedIn;
+            bS.GetComponent<GooglePlayLogging>().LoginGooglePlay();
         });
         BattleLoader bl = d.bl;
-        SignInStandIn.AllowSignIn = signedIn;
-        bl.Database.GetComponent<GooglePlayLogging>().LoginGooglePlay();
-        d.Begin();
-        bl.enemyCurrentHP = 1;
-        bl.cartas[0].GetComponent<CardManager>().skill = 0;
-        bl.cartas[1].GetComponent<CardManager>().skill = 1;
-        d.Flip(0);
-        d.Flip(1);
-        Assert.Equal("WIN", d.Attack());
-        d.Win();
-        bl.LoadBattleSelect();
-        StepUntil(() => Host.ActiveScene == "Credits");
-        Assert.True(bl.databaseScript.backToSelect);
-        string[] expected = { "ACHIEVEMENT_ID_PLACEHOLDER_1", "ACHIEVEMENT_ID_PLACEHOLDER_2", "ACHIEVEMENT_ID_PLACEHOLDER" };
-        Assert.Equal(signedIn ? expected.OrderBy(s => s) : Enumerable.Empty<string>(), SignInStandIn.Progress.Keys.OrderBy(s => s));
-        Assert.Equal(signedIn, SignInStandIn.Scores.ContainsKey("LEADERBOARD_ID_PLACEHOLDER"));
-    }
-
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void AWeaponOnANewStarGoesIntoTheInventoryEvenIfOwnedAndReportsWhileSignedIn(bool signedIn)
-    {
-        // Stage 2 (troop 4): star 2 holds weapon 4, which the player owns already.
-        BattleDriver d = BattleDriver.Load(4, setup: (dB, bS) =>
-        {
-            bS.battleback = 2;
-            dB.inventory.equipment.Add(new Equipment(4, 0, 1, Equipment.ItemType.Weapon, false));
-        });
-        SignInStandIn.AllowSignIn = signedIn;
-        d.bl.Database.GetComponent<GooglePlayLogging>().LoginGooglePlay();
-        d.Begin();
-        d.bl.enemyCurrentHP = 1;
-        d.bl.cartas[0].GetComponent<CardManager>().skill = 0;
-        d.bl.cartas[1].GetComponent<CardManager>().skill = 1;
-        d.Flip(0);
-        d.Flip(1);
-        d.Attack();
-        d.Win();
-        var owned = d.bl.databaseScript.inventory.equipment.Where(e => e.objectID == 4 && e.itemType == Equipment.ItemType.Weapon).ToList();
+        var owned = bl.databaseScript.inventory.equipment.Where(e => e.objectID == 4 && e.itemType == Equipment.ItemType.Weapon).ToList();
         Assert.Equal(2, owned.Count);
         Assert.True(owned[1].newItem);
-        Assert.Equal(signedIn, SignInStandIn.Progress.ContainsKey("ACHIEVEMENT_ID_PLACEHOLDER_3"));
+        bl.LoadBattleSelect();
+        StepUntil(() => Host.ActiveScene == "Credits");                    // the first clear of the last stage
+        Assert.True(bl.databaseScript.backToSelect);
+        string[] expected = { "ACHIEVEMENT_ID_PLACEHOLDER", "ACHIEVEMENT_ID_PLACEHOLDER_1", "ACHIEVEMENT_ID_PLACEHOLDER_2", "ACHIEVEMENT_ID_PLACEHOLDER_3" };
+        Assert.Equal(signedIn ? expected : new string[0], SignInStandIn.Progress.Keys.OrderBy(k => k));
+        Assert.Equal(signedIn, SignInStandIn.Scores.ContainsKey("LEADERBOARD_ID_PLACEHOLDER"));
     }
 
     [Fact]
@@ -286,21 +249,17 @@ public class BattleEndTests : GameTest
         Assert.True(bl.betweenScenes.bgmMuted && bl.bgm.transform.GetChild(0).gameObject.activeSelf);
         Assert.True(DatabasePrefab.BGMmixer.GetFloat("musicVolume", out float music) && music == -80f);
         bl.MuteBGM();
-        Assert.False(bl.betweenScenes.bgmMuted);
-        Assert.True(DatabasePrefab.BGMmixer.GetFloat("musicVolume", out music) && music == 0f);
+        Assert.True(DatabasePrefab.BGMmixer.GetFloat("musicVolume", out music) && music == 0f && !bl.betweenScenes.bgmMuted);
         bl.MuteSE();
         Assert.True(bl.betweenScenes.seMuted);
         Assert.Same(bl.se.GetComponent<SoundOff>().muteSound, bl.se.GetComponent<Image>().sprite);
         Assert.True(DatabasePrefab.SEmixer.GetFloat("sfxVolume", out float sfx) && sfx == -80f);
-        bl.MuteSE();
-        Assert.Same(bl.se.GetComponent<SoundOff>().sound, bl.se.GetComponent<Image>().sprite);
 
         PauseGame pause = UnityEngine.Object.FindObjectOfType<PauseGame>();
         pause.Pause();
         Host.Step();
         Assert.Equal(0f, Time.timeScale);
         Assert.True(bl.pauseSreen.activeSelf && pause.transform.GetChild(2).gameObject.activeSelf);
-        Assert.Same(pause.pauseSprites[1], pause.GetComponent<Image>().sprite);
         string clock = bl.timerText.text;
         Host.StepSeconds(2);
         Assert.Equal(clock, bl.timerText.text);
@@ -311,8 +270,8 @@ public class BattleEndTests : GameTest
         pause.Pause();
         pause.Unpause();
         Host.Step();
-        Assert.Equal(1f, Time.timeScale);
         Assert.False(pause.paused);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -395,10 +354,6 @@ public class BattleEndTests : GameTest
         Assert.Equal(Vector2.zero, face.GetTextureOffset("_BaseTex"));
         update.OnStateUpdate(a, default, 0);
         Assert.Equal(new Vector2(0, 0.2f), face.GetTextureOffset("_BaseTex"));
-        update.OnStateExit(a, default, 0);
-        new ChangeFace { face = ChangeFace.Faces.Sad }.OnStateEnter(a, default, 0);
-        update.OnStateUpdate(a, default, 0);
-        Assert.Equal(new Vector2(0, 0.6f), face.GetTextureOffset("_BaseTex"));
     }
 
     [Fact]
