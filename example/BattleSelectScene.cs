@@ -316,7 +316,7 @@ public static class BattleSelectScene
         return w;
     }
 
-    /// <summary>The options window: 0 title, 1 language, 2 back to the menu, 3 music (its mute mark at child 0), 4 sound effects (sprites on SoundOff).</summary>
+    /// <summary>The options window: 0 title, 1 language, 2 back to the menu, 3 music (its mute mark at child 0), 4 sound effects (sprites on SoundOff), 5 the achievements and leaderboard buttons.</summary>
     static GameObject OptionsWindow(Transform canvas, out TMP_Text title)
     {
         GameObject w = B.Image("Options Window", canvas, false).gameObject;
@@ -329,6 +329,7 @@ public static class BattleSelectScene
         off.sound = B.Sprite("sound");
         off.muteSound = B.Sprite("mute");
         B.UI("Muted", se.transform);
+        B.UI("Google Play", w.transform).AddComponent<OpenAchievements>();
         return w;
     }
 

@@ -5,9 +5,13 @@ public class EquipWindow : MonoBehaviour {
 
     //*Ventana de equipo: muestra la vida, el ataque y la proteccion del jugador con el equipo puesto
 
+    void Start() {
+        UpdateStats();
+    }
+
     /// <summary>
-    /// Called after every weapon or armour swap. Each of children 0 to 2 (HP, attack, protection)
-    /// holds its value text at child 1.
+    /// Shown at Start and after every weapon or armour swap. Each of children 0 to 2 (HP, attack,
+    /// protection) holds its value text at child 1.
     /// </summary>
     public void UpdateStats() {
         GameDatabase db = Camera.main.GetComponent<InitializeBattleSelect>().dB;

@@ -81,11 +81,11 @@ public class EquipmentButton: MonoBehaviour
 
         if (weapon)
         {
-            // Only the first inventory entry with a matching ID loses its new flag. Later
+            // Only the first inventory weapon with a matching ID loses its new flag. Later
             // duplicates keep theirs.
             for (int i = 0; i < db.inventory.equipment.Count; i++)
             {
-                if (db.inventory.equipment[i].objectID == db.weapons[itemId].weaponID)
+                if (db.inventory.equipment[i].objectID == db.weapons[itemId].weaponID && db.inventory.equipment[i].itemType == Equipment.ItemType.Weapon)
                 {
                     db.inventory.equipment[i].newItem = false;
                     break;
@@ -157,7 +157,7 @@ public class EquipmentButton: MonoBehaviour
         {
             for (int i = 0; i < db.inventory.equipment.Count; i++)
             {
-                if (db.inventory.equipment[i].objectID == db.armors[itemId].armorID)
+                if (db.inventory.equipment[i].objectID == db.armors[itemId].armorID && db.inventory.equipment[i].itemType == Equipment.ItemType.Armor)
                 {
                     db.inventory.equipment[i].newItem = false;
                     break;

@@ -6,8 +6,8 @@ using Xunit;
 
 public class BattleSelectTests : GameTest
 {
-    static InitializeBattleSelect Hub { get { return Camera.main.GetComponent<InitializeBattleSelect>(); } }
-    static TMP_Text Text(GameObject go, params int[] path)
+    internal static InitializeBattleSelect Hub { get { return Camera.main.GetComponent<InitializeBattleSelect>(); } }
+    internal static TMP_Text Text(GameObject go, params int[] path)
     {
         Transform t = go.transform;
         foreach (int i in path) t = t.GetChild(i);
@@ -15,7 +15,7 @@ public class BattleSelectTests : GameTest
     }
 
     /// <summary>The Database as the menu's continue path leaves it (kept across scenes, slot 0 copied in).</summary>
-    static BetweenScenes Database(bool noNewGame = true, int stage = 0, params int[] ranks)
+    internal static BetweenScenes Database(bool noNewGame = true, int stage = 0, params int[] ranks)
     {
         GameObject database = Object.Instantiate(DatabasePrefab.Asset);
         Object.DontDestroyOnLoad(database);
@@ -29,9 +29,15 @@ public class BattleSelectTests : GameTest
     }
 
     /// <summary>Loads the hub over that Database and steps until its black screen has faded (it blocks clicks till then).</summary>
-    static InitializeBattleSelect Arrive(bool noNewGame = true, int stage = 0, params int[] ranks)
+    internal static InitializeBattleSelect Arrive(bool noNewGame = true, int stage = 0, params int[] ranks)
     {
         Database(noNewGame, stage, ranks);
+        return Enter();
+    }
+
+    /// <summary>Loads the hub over the Database already made and steps until the black screen has faded.</summary>
+    internal static InitializeBattleSelect Enter()
+    {
         Load("BattleSelect");
         InitializeBattleSelect hub = Hub;
         StepUntil(() => !hub.blackScreen.activeSelf);
