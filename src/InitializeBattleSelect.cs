@@ -1138,10 +1138,10 @@ public class InitializeBattleSelect : MonoBehaviour {
         } else {
             unequippedSkills = dB.gameCharacters[1].learnedSpecSkills.Where(x => !dB.gameCharacters[1].equippedSkills.Any(y => y.equippedSkill == x.orgSkillID)).OrderBy(x => dB.skills[x.orgSkillID].skillOrder).ToList();
         }
-        CreateUnequippedSkills(top);
+        CreateUnequippedSkills(top, unequippedSkills, unequippedSkillPrefab, unequippedSkillsRoot);
     }
 
-    private void CreateUnequippedSkills (bool top) {
+    public void CreateUnequippedSkills (bool top, List<LearnedSkills> unequippedSkills, GameObject unequippedSkillPrefab, GameObject unequippedSkillsRoot) {
         for (int i = 0; i < dB.gameCharacters[1].learnedSpecSkills.Count; i++) {
             if (dB.gameCharacters[1].learnedSpecSkills[i].orgSkillID == dB.gameCharacters[1].equippedSkills[6].equippedSkill && dB.gameCharacters[1].learnedSpecSkills[i].newSkill) {
                 newGOs[5].SetActive(true);

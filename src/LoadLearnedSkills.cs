@@ -41,6 +41,7 @@ public class LoadLearnedSkills : MonoBehaviour {
 	}
 
 	private void CreateUnequippedSkills(bool top){
+		iBS.CreateUnequippedSkills(top, unequippedSkills, topSkillGO, cardRoot);
 	}
 
 	/// <summary>

@@ -7,7 +7,7 @@ using Xunit;
 public class BattleSelectTests : GameTest
 {
     static InitializeBattleSelect Hub { get { return Camera.main.GetComponent<InitializeBattleSelect>(); } }
-    static TMP_Text Text(GameObject go, params int[] path)
+    internal static TMP_Text Text(GameObject go, params int[] path)
     {
         Transform t = go.transform;
         foreach (int i in path) t = t.GetChild(i);
@@ -29,7 +29,7 @@ public class BattleSelectTests : GameTest
     }
 
     /// <summary>Loads the hub over that Database and steps until its black screen has faded (it blocks clicks till then).</summary>
-    static InitializeBattleSelect Arrive(bool noNewGame = true, int stage = 0, params int[] ranks)
+    internal static InitializeBattleSelect Arrive(bool noNewGame = true, int stage = 0, params int[] ranks)
     {
         Database(noNewGame, stage, ranks);
         Load("BattleSelect");
