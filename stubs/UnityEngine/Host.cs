@@ -41,7 +41,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); pendingDestroy.Clear();
             pendingScene = null; deferredAwake = null; ActiveScene = "";
-            frameCount = 0; Time.Reset(); Input.Reset();
+            frameCount = 0; Time.Reset(); Input.Reset(); Screen.Reset();
         }
 
         internal static IEnumerable<GameObject> LiveObjects()

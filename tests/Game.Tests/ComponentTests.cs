@@ -1,0 +1,169 @@
+using System;
+using System.Collections;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+using Xunit;
+
+/// <summary>The small components, each on the objects a scene would give it, built in a scene of the test's own.</summary>
+public class ComponentTests : GameTest
+{
+    /// <summary>Plays what another script (BattleLoader, an FSM) would start on these components.</summary>
+    class Runner : MonoBehaviour { }
+
+    static Runner runner;
+    static int finished;
+
+    /// <summary>Builds the objects as a loaded scene holds them (fields set before Awake) and steps the loading frame.</summary>
+    static void Scene(Action build)
+    {
+        finished = 0;
+        Host.RegisterScene("Components", () => { runner = Build.Obj("Runner").AddComponent<Runner>(); build(); });
+        Load("Components");
+    }
+
+    static void Run(IEnumerator routine) { runner.StartCoroutine(Then(routine)); }
+    static IEnumerator Then(IEnumerator routine) { yield return routine; finished++; }
+
+    /// <summary>A main camera with the sound-effect prefab that buttons and sounds clone.</summary>
+    static GameObject SoundCamera()
+    {
+        GameObject cam = Build.Obj("Main Camera", tag: "MainCamera");
+        cam.AddComponent<Camera>();
+        cam.AddComponent<SoundEffect>().se = MainMenuScene.SoundEffectPrefab();
+        return cam;
+    }
+
+    static int Sounds(GameObject cam) { return cam.GetComponentsInChildren<AutoDestroySound>().Length; }
+
+    [Fact]
+    public void ScreenFittingFollowsTheScreenShape()
+    {
+        Screen.width = 1920; Screen.height = 1200;
+        Camera cam = null, fixedCam = null; GameObject fixedGo = null;
+        Transform model = null, modelParent = null, ground = null;
+        RectTransform label = null, sizes = null;
+        TMP_Text size = null; Text size2 = null;
+        Material shared = new Material();
+        Scene(() =>
+        {
+            cam = Build.Obj("Main Camera", tag: "MainCamera").AddComponent<Camera>();
+            cam.gameObject.AddComponent<CameraScreenScaler>();
+            fixedCam = Build.Obj("UI Camera").AddComponent<Camera>();
+            fixedCam.gameObject.AddComponent<ScreenFix>().aspectRatio = 4f / 3f;
+            fixedGo = Build.Obj("Pinned");
+            fixedCam.gameObject.AddComponent<ScreenFixPosition>().gosToFix = new System.Collections.Generic.List<GameObjectsToFix> { new GameObjectsToFix { goToFix = fixedGo, refPos = new Vector3(100, 50, 10) } };
+            modelParent = Build.Obj("Model Frame").transform;
+            Build.UI("Background", modelParent);
+            model = Build.Obj("Model", modelParent).transform;
+            model.gameObject.AddComponent<ScaleModel>();
+            ground = Build.Obj("Ground").transform;
+            ground.gameObject.AddComponent<MeshRenderer>().sharedMaterial = shared;
+            ground.gameObject.AddComponent<BackgroundScroll>().scrollSpeed = 0.5f;
+            Build.Obj("Other Ground").AddComponent<MeshRenderer>().sharedMaterial = shared;
+            label = (RectTransform)Build.UI("Label", null).transform;
+            label.gameObject.AddComponent<ManualPosition>();
+            sizes = (RectTransform)Build.UI("Panel", null).transform;
+            sizes.gameObject.AddComponent<ScreenSizes>();
+            size = Build.Text("Size", null);
+            size.gameObject.AddComponent<ScreenScaler>();
+            size2 = Build.UI("Size 2", null).AddComponent<Text>();
+            size2.gameObject.AddComponent<TextVariable>();
+        });
+        Host.Step(60);
+
+        // 16:10 sits at 0.9 of 16:9, and at 0.6 of the way from 4:3 to 16:9.
+        Assert.Equal(162.5f, model.localScale.x, 3);
+        Assert.Equal(-260.1f, model.localPosition.y, 3);
+        Assert.Equal(321f, modelParent.localPosition.y, 3);
+        Assert.Equal("(707.50, 867.50)", ((RectTransform)modelParent.GetChild(0)).sizeDelta.ToString());
+        Assert.True(new Vector3(0.348f, 0.348f, 0.19f) == ground.localScale);
+        Assert.Equal(417.8f, label.localPosition.y, 3);
+        Assert.True(new Vector2(2650, 1639) == sizes.sizeDelta);
+        Assert.Equal(16f / 9f * 60f / 1.6f, cam.fieldOfView, 3);
+        Assert.Equal(4f / 3f, fixedCam.aspect);
+        Assert.True(new Vector3(100, 50, 10) == fixedGo.transform.position);
+        Assert.Equal("Width: 1920 - Height: 1200", size.text);
+        Assert.Equal("1920 > Ancho  1200 > Alto ", size2.text);
+        // The scroll wraps into 0..1 on the material every renderer shares: 1 s at 0.5 per second.
+        Assert.Equal(Mathf.Repeat(Time.time * 0.5f, 1f), shared.GetTextureOffset("_BaseTex").x, 4);
+        Assert.True(shared.GetTextureOffset("_BaseTex").x > 0.4f);
+    }
+
+    [Fact]
+    public void EveryStaticTweenEndsOnItsTarget()
+    {
+        GameObject window = null, extra = null, hack = null, card = null, number = null, level = null, loot = null, pop = null;
+        Image smooth = null, fade = null, burst = null;
+        TMP_Text counter = null, pair = null, burstText = null;
+        Transform parent = null, blocker = null, other = null;
+        Scene(() =>
+        {
+            window = Build.UI("Window", null); window.transform.localScale = new Vector3(2, 2, 1);
+            extra = Build.UI("Extra Card", null); extra.AddComponent<CardManager>().enabled = false;
+            hack = Build.UI("Hack", null); hack.transform.localScale = new Vector3(0.5f, 0.5f, 1);
+            card = Build.Image("Card", null).gameObject;
+            number = Build.Text("Cooldown", Build.Image("Special", null).transform, "2").gameObject;
+            level = Build.UI("Level Up", null, false); level.transform.localPosition = new Vector3(7, 30, 0);
+            loot = Build.UI("Loot", null);
+            pop = Build.UI("Pop", null);
+            counter = Build.Text("Gold", null, "0");
+            smooth = Build.Image("Smooth", null); smooth.color = Color.red;
+            fade = Build.Image("Fade", null);
+            burst = Build.Image("Burst", null); burst.color = Color.green;
+            burstText = Build.Text("Label", burst.transform); burstText.color = Color.blue;
+            pair = Build.Text("Pair", null);
+            parent = Build.UI("Canvas", null).transform;
+            Build.Children(parent, 2);
+            blocker = Build.UI("Blocker", null, false).transform;
+            other = Build.UI("Other", parent).transform;
+        });
+        Transform a = parent.GetChild(0), b = parent.GetChild(1);
+        Run(StaticFunctions.AppearWindow(window));
+        Run(StaticFunctions.AppearPaused(pop));
+        Run(StaticFunctions.AppearWindowExtraCard(extra));
+        Run(StaticFunctions.AppearWindowAnimHack(hack));
+        Run(StaticFunctions.NumberLerp(0.5f, 0, 37, counter));
+        Run(StaticFunctions.FlipCard(card));
+        Run(StaticFunctions.ReduceNumber(number, number.GetComponent<TMP_Text>(), 0));
+        Run(StaticFunctions.LevelUp(level));
+        Run(StaticFunctions.AppearLoot(loot));
+        Run(StaticFunctions.AppearSmooth(smooth.transform));
+        Run(StaticFunctions.SmoothDisappear(fade.transform));
+        Run(StaticFunctions.Disappear(burst.transform));
+        Run(StaticFunctions.PairAnnounceCards(a, b));
+        Run(StaticFunctions.PairAnnounce(pair.transform));
+        Host.Step(3);
+        Assert.True(window.transform.localScale.x > 2f && a.localPosition.y > 0f);
+        Host.StepSeconds(3f);
+        Assert.Equal(14, finished);
+        Assert.True(new Vector3(2, 2, 1) == window.transform.localScale && Vector3.one == pop.transform.localScale);
+        Assert.Equal(3f, extra.GetComponent<CardManager>().moveSpeed);
+        Assert.True(Vector3.one == hack.transform.localScale && Vector3.one == card.transform.localScale);
+        Assert.Equal("37", counter.text);
+        Assert.False(number.activeSelf);
+        Assert.Equal("0", number.GetComponent<TMP_Text>().text);
+        Assert.True(Vector3.one == number.transform.parent.localScale && Color.white == number.GetComponent<TMP_Text>().color);
+        Assert.True(level.activeSelf && new Vector3(7, 65, 0) == level.transform.localPosition);
+        Assert.True(Vector3.one == loot.transform.localScale && Color.white == smooth.color);
+        Assert.True(!fade.gameObject.activeSelf && fade.color.a == 0f);
+        Assert.True(!burst.gameObject.activeSelf && Color.green == burst.color && Color.blue == burstText.color && Vector3.one == burst.transform.localScale);
+        Assert.True(Vector3.zero == a.localPosition && Vector3.zero == b.localPosition);
+        Assert.True(!pair.gameObject.activeSelf && new Vector3(0, -275, 0) == pair.transform.localPosition && pair.color.a == 0f);
+
+        // SmoothAppear grows from nothing to 1.1 times; the blockers go just before the window.
+        Run(StaticFunctions.SmoothAppear(loot.transform, 5f));
+        Host.StepSeconds(0.3f);
+        Assert.True(Vector3.one * 1.1f == loot.transform.localScale);
+        StaticFunctions.BlockClick(blocker.gameObject, b.gameObject);
+        Assert.True(blocker.gameObject.activeSelf && blocker.parent == parent && blocker.GetSiblingIndex() == b.GetSiblingIndex() - 1);
+        StaticFunctions.BlockClick(blocker.gameObject, other.gameObject);
+        Assert.Equal(new[] { a, b, blocker, other }, new[] { parent.GetChild(0), parent.GetChild(1), parent.GetChild(2), parent.GetChild(3) });
+        StaticFunctions.ForceBlockClick(blocker.gameObject, a.gameObject, 0);
+        Assert.Same(blocker, parent.GetChild(0));
+    }
+}
