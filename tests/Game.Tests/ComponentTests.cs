@@ -1,4 +1,5 @@
 using System;
+using Object = UnityEngine.Object;
 using System.Collections;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
@@ -165,5 +166,143 @@ public class ComponentTests : GameTest
         Assert.Equal(new[] { a, b, blocker, other }, new[] { parent.GetChild(0), parent.GetChild(1), parent.GetChild(2), parent.GetChild(3) });
         StaticFunctions.ForceBlockClick(blocker.gameObject, a.gameObject, 0);
         Assert.Same(blocker, parent.GetChild(0));
+    }
+
+    [Fact]
+    public void UiMotionPlaysAndSettles()
+    {
+        GameObject cam = null, prog = null, jitter = null, model = null, pad = null;
+        Image focus = null, glow = null, manaImage = null, barBack = null;
+        Transform blink = null, arrow = null, textArrow = null, cards = null, target = null, follower = null, shadow = null, announces = null;
+        TMP_Text manaText = null; Light halo = null; ButtonAnim button = null; BarManager bar = null;
+        Scene(() =>
+        {
+            cam = SoundCamera();
+            Object.Instantiate(DatabasePrefab.Asset);
+            focus = Build.Image("Focus", null); focus.gameObject.AddComponent<AppearFocus>();
+            prog = Build.UI("Popup", null); prog.AddComponent<ProgressiveAppear>().speed = 5f;
+            blink = Build.UI("New", null).transform; blink.localPosition = new Vector3(0, 10, 0); blink.gameObject.AddComponent<NewBlink>().moveY = 20f;
+            arrow = Build.UI("Arrow", null).transform; arrow.localPosition = new Vector3(5, -300, 0); arrow.gameObject.AddComponent<ArrowIdle>();
+            textArrow = Build.UI("Text Arrow", null).transform; textArrow.gameObject.AddComponent<TextArrowIdle>();
+            glow = Build.Image("Highlight", null); glow.gameObject.AddComponent<CardHighlight>().initialColor = new Color32(255, 200, 0, 255);
+            Transform mana = Build.UI("Mana", null).transform;
+            manaText = Build.Text("Cost", mana, "3"); manaText.color = Color.white;
+            manaImage = Build.Image("Orb", mana);
+            ManaManager mm = manaImage.gameObject.AddComponent<ManaManager>(); mm.growScale = new Vector3(1.5f, 1.5f, 1); mm.noManaColor = Color.red;
+            halo = Build.Obj("Halo").AddComponent<Light>(); halo.range = 2f;
+            HaloAnimation ha = halo.gameObject.AddComponent<HaloAnimation>(); ha.speed = 2f; ha.finalRange = 4f;
+            jitter = Build.UI("Jitter", null); jitter.AddComponent<SimpleJitter>();
+            pad = Build.Image("Button", null).gameObject; pad.AddComponent<Shadow>();
+            button = pad.AddComponent<ButtonAnim>(); button.press = Build.Clip("press"); button.release = Build.Clip("release");
+            cards = Build.UI("Cards", null).transform;
+            for (int c = 0; c < 2; c++) Build.Image("Face", Build.UI("Card", cards).transform).gameObject.AddComponent<Shadow>().GetComponent<Image>().sprite = Build.Sprite("back");
+            cards.gameObject.AddComponent<CardRotations>().speed = 4f;
+            target = Build.Obj("Player").transform; target.position = new Vector3(10, 3, 4);
+            follower = Build.Obj("Camera Rig").transform; follower.position = new Vector3(0, 7, 0);
+            SmoothFollow sf = follower.gameObject.AddComponent<SmoothFollow>(); sf.target = target; sf.xOffset = 1; sf.zOffset = -2;
+            shadow = Build.Obj("Shadow").transform; shadow.gameObject.AddComponent<ShadowFollow>().GOtoFollow = target.gameObject;
+            model = Build.Obj("Model"); model.AddComponent<Rotate3DModel>();
+            announces = Build.UI("Announces", null).transform;
+            for (int c = 0; c < 2; c++) { Transform an = Build.UI("Announce", announces).transform; Build.Image("Critical", an); Build.Image("Card", an); an.gameObject.AddComponent<CardAnnounceManager>(); }
+            barBack = Build.Image("HP", null); barBack.color = Color.grey;
+            bar = Build.Image("Fill", barBack.transform).gameObject.AddComponent<BarManager>();
+            bar.maxCapacity = 100; bar.fullColor = Color.green; bar.lowColor = Color.red; bar.damageColor = Color.black; bar.healColor = Color.blue;
+        });
+        Host.Step();
+        Assert.True(focus.color.a < 0.2f && prog.transform.localScale.x < 0.3f && announces.GetChild(0).localScale.x < 0.5f);
+        Host.StepSeconds(0.5f);
+        Assert.True(Color.white == focus.color && Vector3.one * 1.1f == prog.transform.localScale);
+        Assert.True(Vector3.one == announces.GetChild(1).localScale && Color.white == announces.GetChild(1).GetChild(1).GetComponent<Image>().color);
+        Assert.Equal(2f + Mathf.PingPong(Time.time * 2f, 4f), halo.range, 4);
+        Assert.True(new Vector3(10, 3, 4) == shadow.position);
+        Assert.True(glow.transform.localScale.x > 1f);
+        StepUntil(() => blink.localPosition.y == 30f, 40);
+        StepUntil(() => blink.localPosition.y == 10f, 40);
+        StepUntil(() => arrow.localPosition == new Vector3(5, -360, 0), 40);
+        StepUntil(() => arrow.localPosition == new Vector3(5, -300, 0), 40);
+        StepUntil(() => textArrow.localPosition == new Vector3(637, 60, 0), 40);
+        StepUntil(() => textArrow.localPosition == new Vector3(637, 45, 0), 40);
+        StepUntil(() => Mathf.Abs(jitter.transform.localEulerAngles.z - 5f) < 0.01f, 20);
+        StepUntil(() => Mathf.Abs(jitter.transform.localEulerAngles.z - 355f) < 0.01f, 20);
+        jitter.GetComponent<SimpleJitter>().stopJitter = true;
+        Host.StepSeconds(0.5f);
+        Assert.True(jitter.transform.localRotation == Quaternion.identity);
+
+        // The cards turn edge-on, show two skill faces, turn on and come back to their own face.
+        Image face = cards.GetChild(0).GetChild(0).GetComponent<Image>();
+        StepUntil(() => face.sprite.name != "back", 120);
+        Assert.InRange(cards.GetChild(1).localEulerAngles.y, 90f, 97f);
+        Assert.Equal(8f, face.GetComponent<Shadow>().effectDistance.x);
+        Assert.StartsWith("Skill ", cards.GetChild(1).GetChild(0).GetComponent<Image>().sprite.name);
+        StepUntil(() => face.sprite.name == "back", 180);
+        Assert.Equal(-8f, face.GetComponent<Shadow>().effectDistance.x);
+        StepUntil(() => cards.GetChild(0).localRotation == Quaternion.identity, 30);
+
+        // Buttons shrink 5% with a sound while pressed and come back on release; a locked one stays.
+        button.PressButton();
+        Assert.True(Vector3.one * 0.95f == pad.transform.localScale && !pad.GetComponent<Shadow>().enabled);
+        Assert.Equal("press", cam.GetComponentInChildren<AudioSource>().clip.name);
+        button.ReleaseButton();
+        Assert.True(Vector3.one == pad.transform.localScale && pad.GetComponent<Shadow>().enabled && Sounds(cam) == 2);
+        button.PressAndRelease();
+        Host.Step();
+        Assert.True(pad.transform.localScale.x < 1f);
+        Host.StepSeconds(0.1f);
+        Assert.True(Vector3.one == pad.transform.localScale);
+        button.locked = true;
+        button.PressButton();
+        Assert.True(Vector3.one == pad.transform.localScale);
+        Host.StepSeconds(1f);
+        Assert.Equal(0, Sounds(cam));
+
+        Assert.True(new Vector3(11, 7, 2) == follower.position);
+        Input.SetAxis("Mouse X", 2f);
+        model.SendMessage("OnMouseDrag");
+        Assert.Equal(350f, model.transform.eulerAngles.y, 2);
+
+        // Mana missing: the orb grows and its cost turns red, then both come back.
+        finished = 0;
+        Run(manaImage.GetComponent<ManaManager>().NoMana(0.2f));
+        Host.StepSeconds(0.2f);
+        Assert.True(Color.red == manaText.color && new Vector3(1.5f, 1.5f, 1) == manaImage.transform.localScale);
+        Host.StepSeconds(0.25f);
+        Assert.True(finished == 1 && Color.white == manaText.color && Vector3.one == manaImage.transform.localScale);
+
+        // The highlight fades in to its colour; once selected it grows, fades and goes.
+        CardHighlight highlight = glow.GetComponent<CardHighlight>();
+        highlight.StartCoroutine("Appear", 0.2f);
+        Host.StepSeconds(0.25f);
+        Assert.True(new Color32(255, 200, 0, 255) == glow.color);
+        highlight.StartCoroutine("Selected", 0.2f);
+        Host.Step(2);
+        Assert.True(glow.transform.localScale.x > 1.1f && glow.color.a < 1f);
+        Host.StepSeconds(0.25f);
+        Assert.True(!glow.gameObject.activeSelf && Vector3.one == glow.transform.localScale);
+
+        // Announcements fade out one by one; the last one closes their panel.
+        Run(announces.GetChild(0).GetComponent<CardAnnounceManager>().CardAnnounced(0.1f));
+        Host.StepSeconds(0.15f);
+        Assert.True(!announces.GetChild(0).gameObject.activeSelf && announces.gameObject.activeSelf);
+        Run(announces.GetChild(1).GetComponent<CardAnnounceManager>().CardAnnounced(0.1f));
+        Host.StepSeconds(0.15f);
+        Assert.False(announces.gameObject.activeSelf);
+
+        // HP bar: damage, a sliver kept visible, a heal clamped to full; the background flashes and returns.
+        Image fill = bar.GetComponent<Image>();
+        Run(bar.ApplyBarChange(30, 0.2f));
+        Run(bar.BarColorReaction(true, 0.1f));
+        Host.StepSeconds(0.1f);
+        Assert.True(barBack.color.r < 0.1f && barBack.color.b < 0.1f);
+        Host.StepSeconds(0.15f);
+        Assert.True(0.7f == fill.fillAmount && Color.Lerp(Color.red, Color.green, 0.7f) == fill.color && Color.grey == barBack.color);
+        Run(bar.ApplyBarChange(65, 0.2f));
+        Host.StepSeconds(0.25f);
+        Assert.Equal(0.07f, fill.fillAmount, 5);
+        Run(bar.ApplyBarChange(-200, 0.2f));
+        Run(bar.BarColorReaction(false, 0.1f));
+        Host.StepSeconds(0.1f);
+        Assert.True(barBack.color.r < 0.1f && barBack.color.b > 0.9f);
+        Host.StepSeconds(0.15f);
+        Assert.True(1f == fill.fillAmount && Color.grey == barBack.color && finished == 8);
     }
 }
