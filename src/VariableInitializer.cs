@@ -46,7 +46,7 @@ public class VariableInitializer : MonoBehaviour
 
         if (Menu)
         {
-            goMenu = this.transform.GetComponentsInChildren<GameObject>(true);
+            goMenu = System.Array.ConvertAll(this.transform.GetComponentsInChildren<Transform>(true), t => t.gameObject);
         }        
 
         if (BlackScreen)

@@ -115,6 +115,9 @@ namespace UnityEngine
         public new T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public new T[] GetComponentsInChildren<T>(bool includeInactive)
         {
+            // Unity refuses a type that is neither a component nor an interface.
+            if (!typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsInterface)
+                throw new ArgumentException("GetComponent requires that the requested component '" + typeof(T).Name + "' derives from MonoBehaviour or Component or is an interface.");
             List<T> r = new List<T>();
             foreach (Transform t in Walk(includeInactive)) r.AddRange(t.gameObject.GetComponents<T>());
             return r.ToArray();

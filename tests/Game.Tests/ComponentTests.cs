@@ -305,4 +305,110 @@ public class ComponentTests : GameTest
         Host.StepSeconds(0.15f);
         Assert.True(1f == fill.fillAmount && Color.grey == barBack.color && finished == 8);
     }
+
+    [Fact]
+    public void SoundsPlayUnderTheCameraAndGoWhenDoneAsParticlesDo()
+    {
+        GameObject cam = null, sparks = null, still = null; CustomSoundPlay coin = null; NumbersSound numbers = null;
+        Scene(() =>
+        {
+            cam = SoundCamera();
+            CustomSoundPlay chest = Build.Obj("Chest").AddComponent<CustomSoundPlay>(); chest.auto = true; chest.sound = Build.Clip("open", 0.5f);
+            coin = Build.Obj("Coin").AddComponent<CustomSoundPlay>(); coin.sound = Build.Clip("coin", 1f); coin.randomPitch = true; coin.low = 0.8f; coin.high = 1.2f;
+            numbers = Build.Obj("Damage Numbers").AddComponent<NumbersSound>(); numbers.healSound = Build.Clip("heal", 2f);
+            sparks = Build.Obj("Sparks"); sparks.AddComponent<ParticleSystem>().duration = 0.5f; sparks.AddComponent<ParticleAutodestroy>();
+            still = Build.Obj("No Particles"); still.AddComponent<ParticleAutodestroy>();
+        });
+        Assert.True(Assert.Single(cam.GetComponentsInChildren<AudioSource>()).isPlaying);
+        coin.PlaySound();
+        numbers.PlayHealDoT();
+        AudioSource[] sources = cam.GetComponentsInChildren<AudioSource>();
+        Assert.Equal(new[] { "open", "coin", "heal" }, Array.ConvertAll(sources, a => a.clip.name));
+        Assert.True(Array.TrueForAll(sources, a => a.isPlaying));
+        Assert.InRange(sources[1].pitch, 0.8f, 1.2f);
+        Host.StepSeconds(0.6f);
+        Assert.True(Sounds(cam) == 2 && !sparks && still);
+        Host.StepSeconds(0.7f);
+        Assert.True(Sounds(cam) == 1 && sources[2]);
+        Host.StepSeconds(0.8f);
+        Assert.True(Sounds(cam) == 0 && still);
+    }
+
+    [Fact]
+    public void UiHelpersFillSizeFindAndClose()
+    {
+        GameObject cam = null, nav = null, window = null, option = null, menu = null, box = null, wide = null, trigger = null;
+        GameDatabase dB = null; TMP_InputField field = null; Image fill = null; RectTransform limit = null;
+        VariableInitializer vars = null;
+        Scene(() =>
+        {
+            cam = Build.Obj("Main Camera", tag: "MainCamera");
+            dB = Build.Obj("Database", tag: "Database").AddComponent<GameDatabase>();
+            foreach (string t in new[] { "UIRoot", "Player", "BlackScreen", "FieldButtons", "UseMenuItem", "DescriptionMenuItem" }) Build.Obj(t, tag: t);
+            fill = Build.Image("Bar", null); fill.gameObject.AddComponent<BarScript>();
+            nav = Build.UI("Navigation", null); Build.Children(nav.transform, 2); nav.AddComponent<EnableChilds>();
+            limit = (RectTransform)Build.UI("Message Text", null).transform; limit.sizeDelta = new Vector2(300, 80);
+            window = Build.UI("Window", null); window.GetComponent<RectTransform>().sizeDelta = new Vector2(500, 200);
+            window.AddComponent<ClampWidthWindow>().target = limit.gameObject;
+            field = Build.UI("Name Field", null).AddComponent<TMP_InputField>(); field.gameObject.AddComponent<InputFieldManager>().caretWidth = 3;
+            menu = Build.UI("Menu", null); Build.Children(menu.transform, 2);
+            option = Build.UI("Items", menu.transform); option.AddComponent<Text>().text = "Items"; option.AddComponent<MenuOptionSelected>();
+            vars = menu.AddComponent<VariableInitializer>();
+            vars.Database = vars.UIRoot = vars.Player = vars.Menu = vars.BlackScreen = vars.FieldButtons = true;
+            box = Message("Speech", new Vector3(100, 50, 0), "Guide", "Hello there, traveller");
+            wide = Message("Shout", new Vector3(150, 0, 0), "The Ancient Dragon Lord", "Hi");
+            trigger = Build.Obj("Door"); trigger.AddComponent<BoxCollider>().isTrigger = true; trigger.AddComponent<ActionButtonTrigger>();
+        });
+        fill.GetComponent<BarScript>().LoadBar(25, 100);
+        Assert.Equal(0.25f, fill.fillAmount);
+        Assert.Same(dB.gameObject, vars.goDatabase);
+        Assert.Equal(new[] { "UIRoot", "Player", "BlackScreen", "FieldButtons" }, new[] { vars.goUIRoot.name, vars.goPlayer.name, vars.goBlackScreen.name, vars.goFieldButtons.name });
+        Assert.Equal(new[] { "Menu", "Child 0", "Child 1", "Items" }, Array.ConvertAll(vars.goMenu, g => g.name));
+        Host.Step();
+        // The message box fits its text, starts small near the speaker's point and grows into place.
+        RectTransform r = box.GetComponent<RectTransform>();
+        Assert.True(new Vector2(22 * 18, 36 * 1.2f) == r.sizeDelta && r.localPosition.x < -350f && r.localScale.x < 0.2f);
+        Assert.True(!nav.transform.GetChild(0).gameObject.activeSelf && !nav.transform.GetChild(1).gameObject.activeSelf);
+        nav.GetComponent<EnableChilds>().childsEnabled = true;
+        Host.Step();
+        Assert.True(nav.transform.GetChild(1).gameObject.activeSelf);
+        Assert.True(new Vector2(300, 200) == window.GetComponent<RectTransform>().sizeDelta);
+        Assert.Equal(3, field.caretWidth);
+        option.GetComponent<MenuOptionSelected>().RefreshMobile();
+        Assert.True(dB.clicked && dB.menuIndex == 2);
+        cam.AddComponent<ExitItemSelection>().ExitItem();
+        Host.Step();
+        Assert.True(GameObject.FindWithTag("UseMenuItem") == null && GameObject.FindWithTag("DescriptionMenuItem") == null);
+        Assert.True(Build.UI("Swipe Area", null).AddComponent<NonDrawingGraphic>().raycastTarget);
+        int logs = Debug.logged.Count;
+        trigger.SendMessage("OnTriggerStay", GameObject.FindWithTag("Player").AddComponent<BoxCollider>());
+        trigger.SendMessage("OnTriggerStay", cam.AddComponent<BoxCollider>());
+        Assert.Equal("IN", Debug.logged[logs]);
+        Assert.Equal(logs + 1, Debug.logged.Count);
+
+        Host.StepSeconds(0.25f);
+        Assert.True(new Vector3(100, 50, 0) == r.localPosition && Vector3.one * 0.5f == r.localScale);
+        // A wider speaker name sets the width; a box past the safe zone is moved back inside it.
+        Assert.True(new Vector2(23 * 18, 36 * 1.2f) == wide.GetComponent<RectTransform>().sizeDelta);
+        Assert.Equal(136f, wide.transform.localPosition.x);
+        box.GetComponent<AutosizeMessageWindow>().deleteBox = true;
+        Host.Step(3);
+        Assert.True(r.localScale.x < 0.4f && box);
+        Host.StepSeconds(0.2f);
+        Assert.False(box);
+    }
+
+    /// <summary>A speaker message prefab at half scale: children Message and Speaker.</summary>
+    static GameObject Message(string name, Vector3 position, string speaker, string message)
+    {
+        GameObject go = Build.UI(name, null);
+        go.tag = "SpeakerMessage";
+        go.transform.localPosition = position;
+        go.transform.localScale = Vector3.one * 0.5f;
+        Build.UI("Message", go.transform).AddComponent<TextMeshProUGUI>().text = message;
+        Build.UI("Speaker", go.transform).AddComponent<TextMeshProUGUI>().text = speaker;
+        AutosizeMessageWindow w = go.AddComponent<AutosizeMessageWindow>();
+        w.NPCscreenPoint = new Vector3(-400, -200, 0);
+        return go;
+    }
 }
