@@ -29,6 +29,7 @@ namespace UnityEngine
         public Color GetColor(string n) { return props.TryGetValue(n, out object v) ? (Color)v : color; }
         public void SetFloat(string n, float f) { props[n] = f; }
         public void SetFloat(int id, float f) { props["#" + id] = f; }
+        public float GetFloat(int id) { return props.TryGetValue("#" + id, out object v) ? (float)v : 0f; }
         public int renderQueue = -1;
         public void SetTextureOffset(string n, Vector2 offset) { props[n + "_ST"] = offset; }
         public Vector2 GetTextureOffset(string n) { return props.TryGetValue(n + "_ST", out object v) ? (Vector2)v : Vector2.zero; }

@@ -4,6 +4,7 @@ using System.Collections;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using TMPro;
+using TMPro.Examples;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -410,5 +411,73 @@ public class ComponentTests : GameTest
         AutosizeMessageWindow w = go.AddComponent<AutosizeMessageWindow>();
         w.NPCscreenPoint = new Vector3(-400, -200, 0);
         return go;
+    }
+
+    [Fact]
+    public void OutsideLibraryFilesWorkAsTheirLibrariesUseThem()
+    {
+        CustomJoystick stick = null; Transform pad = null; Rigidbody wheel = null; Renderer blur = null;
+        Scene(() =>
+        {
+            pad = Build.UI("Joystick", null).transform;
+            Build.UI("Base", pad);
+            stick = Build.UI("Knob", pad).AddComponent<CustomJoystick>();
+            stick.transform.position = new Vector3(200, 100, 0);
+            stick.MovementRange = 100; stick.movMax = 50; stick.movMin = 20;
+            Build.Children(pad, 8, "Arrow");
+            wheel = Build.Obj("Wheel").AddComponent<Rigidbody>();
+            ExampleWheelController wc = wheel.gameObject.AddComponent<ExampleWheelController>();
+            wc.acceleration = 50f; wc.motionVectorRenderer = blur = Build.Obj("Blur").AddComponent<MeshRenderer>();
+            Benchmark03 bench = Build.Obj("Bench").AddComponent<Benchmark03>(); bench.NumberOfNPC = 2;
+            bench = Build.Obj("Bench 2").AddComponent<Benchmark03>(); bench.NumberOfNPC = 1; bench.SpawnType = 1; bench.TheFont = new Font();
+        });
+        Input.PressKey(KeyCode.UpArrow);
+        Host.Step(30);
+        Input.ReleaseKey(KeyCode.UpArrow);
+
+        // Dragging right lights arrow 4 and feeds the axes; up-right past the range clamps on the diagonal.
+        Func<int, bool> lit = d => { for (int i = 0; i < 8; i++) if (pad.GetChild(i + 2).gameObject.activeSelf != (i == d)) return false; return true; };
+        stick.OnDrag(new PointerEventData { position = new Vector2(280, 105) });
+        Assert.True(stick.direction == 4 && lit(4));
+        Assert.Equal(new[] { 0.8f, 0.05f }, new[] { CrossPlatformInputManager.GetAxis("Horizontal"), CrossPlatformInputManager.GetAxis("Vertical") });
+        stick.OnDrag(new PointerEventData { position = new Vector2(400, 300) });
+        Assert.True(stick.direction == 7 && lit(7) && new Vector3(300, 200, 0) == stick.transform.position);
+        Assert.Equal(1f, CrossPlatformInputManager.GetAxis("Vertical"));
+        stick.OnPointerUp(new PointerEventData());
+        Assert.True(stick.direction == -1 && lit(-1) && CrossPlatformInputManager.GetAxis("Horizontal") == 0f);
+        stick.gameObject.SetActive(false);
+        Assert.False(CrossPlatformInputManager.AxisExists("Horizontal"));
+
+        // The PlayMaker action mixes the named animation on the given sub-tree and finishes.
+        GameObject rig = Build.Obj("Rig");
+        Transform shoulder = Build.Obj("left_shoulder", Build.Obj("upper_body", rig.transform).transform).transform;
+        rig.AddComponent<Animation>().AddClip(new AnimationClip(), "wave");
+        AddMixingTransform action = new AddMixingTransform { Fsm = rig.AddComponent<PlayMakerFSM>().Fsm };
+        action.Reset();
+        action.animationName = "wave"; action.transform = "upper_body/left_shoulder";
+        action.OnEnter();
+        Assert.True(action.Finished && rig.GetComponent<Animation>()["wave"].mixingTransforms.Contains(shoulder));
+
+        UnityEngine.PostProcessing.MaterialFactory factory = new UnityEngine.PostProcessing.MaterialFactory();
+        Material bloom = factory.Get("Hidden/Post FX/Bloom");
+        Assert.True(bloom.name == "PostFX - Bloom" && bloom.hideFlags == HideFlags.DontSave && factory.Get("Hidden/Post FX/Bloom") == bloom);
+        factory.Dispose();
+        Host.Step();
+        Assert.True(!bloom && factory.Get("Hidden/Post FX/Bloom"));
+
+        Assert.Equal(new[] { "@", "@" }, Array.ConvertAll(Object.FindObjectsOfType<TextMeshPro>(), t => t.fontSize == 96f ? t.text : ""));
+        TextMesh mesh = Object.FindObjectOfType<TextMesh>();
+        Assert.True(mesh.text == "@" && mesh.GetComponent<Renderer>().sharedMaterial == mesh.font.material);
+        Assert.True(wheel.maxAngularVelocity == 100f && wheel.angularVelocity.x < -25f);
+        Assert.Equal(0.25f, blur.material.GetFloat(Shader.PropertyToID("_MotionAmount")));
+        UnityEngine.VFXToolbox.FloatSliderAttribute slider = new UnityEngine.VFXToolbox.FloatSliderAttribute(5f, 1f);
+        Assert.True(slider.m_ValueMin == 1f && slider.m_ValueMax == 5f);
+        Assert.True(GooglePlayGames.BasicApi.CommonTypesUtil.StatusIsSuccess(GooglePlayGames.BasicApi.ResponseStatus.SuccessWithStale));
+        Assert.False(GooglePlayGames.BasicApi.CommonTypesUtil.StatusIsSuccess(GooglePlayGames.BasicApi.ResponseStatus.Timeout));
+        GameObject holder = Host.BuildAsset(() => Build.Obj("Example"));
+        qtools.qhierarchy.example.ExampleMonoBehaviourScript ex = holder.AddComponent<qtools.qhierarchy.example.ExampleMonoBehaviourScript>();
+        ex.listOfGameObjects = new System.Collections.Generic.List<GameObject> { Host.BuildAsset(() => Build.Obj("Part", holder.transform)) };
+        ex = Object.Instantiate(ex);
+        Assert.Same(ex.transform.GetChild(0).gameObject, ex.listOfGameObjects[0]);
     }
 }
