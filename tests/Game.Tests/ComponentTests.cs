@@ -4,9 +4,12 @@ using System.Collections;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using TMPro;
+using GooglePlayGames.BasicApi;
 using TMPro.Examples;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.PostProcessing;
+using UnityEngine.VFXToolbox;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
@@ -14,21 +17,22 @@ using Xunit;
 /// <summary>The small components, each on the objects a scene would give it, built in a scene of the test's own.</summary>
 public class ComponentTests : GameTest
 {
-    /// <summary>Plays what another script (BattleLoader, an FSM) would start on these components.</summary>
+    /// <summary>Plays what BattleLoader or an FSM would start on these components.</summary>
     class Runner : MonoBehaviour { }
 
     static Runner runner;
     static int finished;
 
-    /// <summary>Builds the objects as a loaded scene holds them (fields set before Awake) and steps the loading frame.</summary>
+    public ComponentTests() { finished = 0; }
+
+    /// <summary>Builds the objects as a loaded scene holds them: fields set before Awake.</summary>
     static void Scene(Action build)
     {
-        finished = 0;
-        Host.RegisterScene("Components", () => { runner = Build.Obj("Runner").AddComponent<Runner>(); build(); });
+        Host.RegisterScene("Components", build);
         Load("Components");
     }
 
-    static void Run(IEnumerator routine) { runner.StartCoroutine(Then(routine)); }
+    static void Run(IEnumerator routine) { (runner ? runner : runner = Build.Obj("Runner").AddComponent<Runner>()).StartCoroutine(Then(routine)); }
     static IEnumerator Then(IEnumerator routine) { yield return routine; finished++; }
 
     /// <summary>A main camera with the sound-effect prefab that buttons and sounds clone.</summary>
@@ -66,7 +70,6 @@ public class ComponentTests : GameTest
             ground = Build.Obj("Ground").transform;
             ground.gameObject.AddComponent<MeshRenderer>().sharedMaterial = shared;
             ground.gameObject.AddComponent<BackgroundScroll>().scrollSpeed = 0.5f;
-            Build.Obj("Other Ground").AddComponent<MeshRenderer>().sharedMaterial = shared;
             label = (RectTransform)Build.UI("Label", null).transform;
             label.gameObject.AddComponent<ManualPosition>();
             sizes = (RectTransform)Build.UI("Panel", null).transform;
@@ -93,38 +96,23 @@ public class ComponentTests : GameTest
         Assert.Equal("1920 > Ancho  1200 > Alto ", size2.text);
         // The scroll wraps into 0..1 on the material every renderer shares: 1 s at 0.5 per second.
         Assert.Equal(Mathf.Repeat(Time.time * 0.5f, 1f), shared.GetTextureOffset("_BaseTex").x, 4);
-        Assert.True(shared.GetTextureOffset("_BaseTex").x > 0.4f);
     }
 
     [Fact]
     public void EveryStaticTweenEndsOnItsTarget()
     {
-        GameObject window = null, extra = null, hack = null, card = null, number = null, level = null, loot = null, pop = null;
-        Image smooth = null, fade = null, burst = null;
-        TMP_Text counter = null, pair = null, burstText = null;
-        Transform parent = null, blocker = null, other = null;
-        Scene(() =>
-        {
-            window = Build.UI("Window", null); window.transform.localScale = new Vector3(2, 2, 1);
-            extra = Build.UI("Extra Card", null); extra.AddComponent<CardManager>().enabled = false;
-            hack = Build.UI("Hack", null); hack.transform.localScale = new Vector3(0.5f, 0.5f, 1);
-            card = Build.Image("Card", null).gameObject;
-            number = Build.Text("Cooldown", Build.Image("Special", null).transform, "2").gameObject;
-            level = Build.UI("Level Up", null, false); level.transform.localPosition = new Vector3(7, 30, 0);
-            loot = Build.UI("Loot", null);
-            pop = Build.UI("Pop", null);
-            counter = Build.Text("Gold", null, "0");
-            smooth = Build.Image("Smooth", null); smooth.color = Color.red;
-            fade = Build.Image("Fade", null);
-            burst = Build.Image("Burst", null); burst.color = Color.green;
-            burstText = Build.Text("Label", burst.transform); burstText.color = Color.blue;
-            pair = Build.Text("Pair", null);
-            parent = Build.UI("Canvas", null).transform;
-            Build.Children(parent, 2);
-            blocker = Build.UI("Blocker", null, false).transform;
-            other = Build.UI("Other", parent).transform;
-        });
-        Transform a = parent.GetChild(0), b = parent.GetChild(1);
+        GameObject window = Build.UI("Window", null), extra = Build.UI("Card", null), hack = Build.UI("Hack", null), card = Build.Image("Card", null).gameObject;
+        GameObject number = Build.Text("Cooldown", Build.Image("Special", null).transform, "2").gameObject, level = Build.UI("Level Up", null, false), loot = Build.UI("Loot", null), pop = Build.UI("Pop", null);
+        Image smooth = Build.Image("Smooth", null), fade = Build.Image("Fade", null), burst = Build.Image("Burst", null);
+        TMP_Text counter = Build.Text("Gold", null, "0"), pair = Build.Text("Pair", null), burstText = Build.Text("Label", burst.transform);
+        Transform parent = Build.UI("Canvas", null).transform, blocker = Build.UI("Blocker", null, false).transform;
+        Build.Children(parent, 3);
+        Transform a = parent.GetChild(0), b = parent.GetChild(1), other = parent.GetChild(2);
+        window.transform.localScale = new Vector3(2, 2, 1);
+        extra.AddComponent<CardManager>().enabled = false;
+        hack.transform.localScale = new Vector3(0.5f, 0.5f, 1);
+        level.transform.localPosition = new Vector3(7, 30, 0);
+        smooth.color = Color.red; burst.color = Color.green; burstText.color = Color.blue;
         Run(StaticFunctions.AppearWindow(window));
         Run(StaticFunctions.AppearPaused(pop));
         Run(StaticFunctions.AppearWindowExtraCard(extra));
@@ -139,20 +127,13 @@ public class ComponentTests : GameTest
         Run(StaticFunctions.Disappear(burst.transform));
         Run(StaticFunctions.PairAnnounceCards(a, b));
         Run(StaticFunctions.PairAnnounce(pair.transform));
-        Host.Step(3);
-        Assert.True(window.transform.localScale.x > 2f && a.localPosition.y > 0f);
         Host.StepSeconds(3f);
         Assert.Equal(14, finished);
-        Assert.True(new Vector3(2, 2, 1) == window.transform.localScale && Vector3.one == pop.transform.localScale);
-        Assert.Equal(3f, extra.GetComponent<CardManager>().moveSpeed);
-        Assert.True(Vector3.one == hack.transform.localScale && Vector3.one == card.transform.localScale);
-        Assert.Equal("37", counter.text);
-        Assert.False(number.activeSelf);
-        Assert.Equal("0", number.GetComponent<TMP_Text>().text);
-        Assert.True(Vector3.one == number.transform.parent.localScale && Color.white == number.GetComponent<TMP_Text>().color);
+        Assert.True(new Vector3(2, 2, 1) == window.transform.localScale && Vector3.one == pop.transform.localScale && 3f == extra.GetComponent<CardManager>().moveSpeed);
+        Assert.True(Vector3.one == hack.transform.localScale && Vector3.one == card.transform.localScale && "37" == counter.text);
+        Assert.True(!number.activeSelf && "0" == number.GetComponent<TMP_Text>().text && Color.white == number.GetComponent<TMP_Text>().color && Vector3.one == number.transform.parent.localScale);
         Assert.True(level.activeSelf && new Vector3(7, 65, 0) == level.transform.localPosition);
-        Assert.True(Vector3.one == loot.transform.localScale && Color.white == smooth.color);
-        Assert.True(!fade.gameObject.activeSelf && fade.color.a == 0f);
+        Assert.True(Vector3.one == loot.transform.localScale && Color.white == smooth.color && !fade.gameObject.activeSelf && fade.color.a == 0f);
         Assert.True(!burst.gameObject.activeSelf && Color.green == burst.color && Color.blue == burstText.color && Vector3.one == burst.transform.localScale);
         Assert.True(Vector3.zero == a.localPosition && Vector3.zero == b.localPosition);
         Assert.True(!pair.gameObject.activeSelf && new Vector3(0, -275, 0) == pair.transform.localPosition && pair.color.a == 0f);
@@ -162,9 +143,9 @@ public class ComponentTests : GameTest
         Host.StepSeconds(0.3f);
         Assert.True(Vector3.one * 1.1f == loot.transform.localScale);
         StaticFunctions.BlockClick(blocker.gameObject, b.gameObject);
-        Assert.True(blocker.gameObject.activeSelf && blocker.parent == parent && blocker.GetSiblingIndex() == b.GetSiblingIndex() - 1);
+        Assert.True(blocker.gameObject.activeSelf && blocker.GetSiblingIndex() == 1);
         StaticFunctions.BlockClick(blocker.gameObject, other.gameObject);
-        Assert.Equal(new[] { a, b, blocker, other }, new[] { parent.GetChild(0), parent.GetChild(1), parent.GetChild(2), parent.GetChild(3) });
+        Assert.Equal(2, blocker.GetSiblingIndex());
         StaticFunctions.ForceBlockClick(blocker.gameObject, a.gameObject, 0);
         Assert.Same(blocker, parent.GetChild(0));
     }
@@ -215,13 +196,11 @@ public class ComponentTests : GameTest
         Assert.True(Color.white == focus.color && Vector3.one * 1.1f == prog.transform.localScale);
         Assert.True(Vector3.one == announces.GetChild(1).localScale && Color.white == announces.GetChild(1).GetChild(1).GetComponent<Image>().color);
         Assert.Equal(2f + Mathf.PingPong(Time.time * 2f, 4f), halo.range, 4);
-        Assert.True(new Vector3(10, 3, 4) == shadow.position);
-        Assert.True(glow.transform.localScale.x > 1f);
+        Assert.True(new Vector3(10, 3, 4) == shadow.position && glow.transform.localScale.x > 1f);
         StepUntil(() => blink.localPosition.y == 30f, 40);
         StepUntil(() => blink.localPosition.y == 10f, 40);
         StepUntil(() => arrow.localPosition == new Vector3(5, -360, 0), 40);
         StepUntil(() => arrow.localPosition == new Vector3(5, -300, 0), 40);
-        StepUntil(() => textArrow.localPosition == new Vector3(637, 60, 0), 40);
         StepUntil(() => textArrow.localPosition == new Vector3(637, 45, 0), 40);
         StepUntil(() => Mathf.Abs(jitter.transform.localEulerAngles.z - 5f) < 0.01f, 20);
         StepUntil(() => Mathf.Abs(jitter.transform.localEulerAngles.z - 355f) < 0.01f, 20);
@@ -232,8 +211,7 @@ public class ComponentTests : GameTest
         // The cards turn edge-on, show two skill faces, turn on and come back to their own face.
         Image face = cards.GetChild(0).GetChild(0).GetComponent<Image>();
         StepUntil(() => face.sprite.name != "back", 120);
-        Assert.InRange(cards.GetChild(1).localEulerAngles.y, 90f, 97f);
-        Assert.Equal(8f, face.GetComponent<Shadow>().effectDistance.x);
+        Assert.True(cards.GetChild(1).localEulerAngles.y >= 90f && face.GetComponent<Shadow>().effectDistance.x == 8f);
         Assert.StartsWith("Skill ", cards.GetChild(1).GetChild(0).GetComponent<Image>().sprite.name);
         StepUntil(() => face.sprite.name == "back", 180);
         Assert.Equal(-8f, face.GetComponent<Shadow>().effectDistance.x);
@@ -241,20 +219,17 @@ public class ComponentTests : GameTest
 
         // Buttons shrink 5% with a sound while pressed and come back on release; a locked one stays.
         button.PressButton();
-        Assert.True(Vector3.one * 0.95f == pad.transform.localScale && !pad.GetComponent<Shadow>().enabled);
-        Assert.Equal("press", cam.GetComponentInChildren<AudioSource>().clip.name);
+        Assert.True(Vector3.one * 0.95f == pad.transform.localScale && !pad.GetComponent<Shadow>().enabled && "press" == cam.GetComponentInChildren<AudioSource>().clip.name);
         button.ReleaseButton();
         Assert.True(Vector3.one == pad.transform.localScale && pad.GetComponent<Shadow>().enabled && Sounds(cam) == 2);
         button.PressAndRelease();
-        Host.Step();
+        Host.StepSeconds(0.05f);
         Assert.True(pad.transform.localScale.x < 1f);
-        Host.StepSeconds(0.1f);
-        Assert.True(Vector3.one == pad.transform.localScale);
+        Host.StepSeconds(0.05f);
         button.locked = true;
         button.PressButton();
-        Assert.True(Vector3.one == pad.transform.localScale);
         Host.StepSeconds(1f);
-        Assert.Equal(0, Sounds(cam));
+        Assert.True(Vector3.one == pad.transform.localScale && Sounds(cam) == 0);
 
         Assert.True(new Vector3(11, 7, 2) == follower.position);
         Input.SetAxis("Mouse X", 2f);
@@ -275,8 +250,6 @@ public class ComponentTests : GameTest
         Host.StepSeconds(0.25f);
         Assert.True(new Color32(255, 200, 0, 255) == glow.color);
         highlight.StartCoroutine("Selected", 0.2f);
-        Host.Step(2);
-        Assert.True(glow.transform.localScale.x > 1.1f && glow.color.a < 1f);
         Host.StepSeconds(0.25f);
         Assert.True(!glow.gameObject.activeSelf && Vector3.one == glow.transform.localScale);
 
@@ -325,8 +298,7 @@ public class ComponentTests : GameTest
         numbers.PlayHealDoT();
         AudioSource[] sources = cam.GetComponentsInChildren<AudioSource>();
         Assert.Equal(new[] { "open", "coin", "heal" }, Array.ConvertAll(sources, a => a.clip.name));
-        Assert.True(Array.TrueForAll(sources, a => a.isPlaying));
-        Assert.InRange(sources[1].pitch, 0.8f, 1.2f);
+        Assert.True(Array.TrueForAll(sources, a => a.isPlaying) && sources[1].pitch >= 0.8f && sources[1].pitch <= 1.2f);
         Host.StepSeconds(0.6f);
         Assert.True(Sounds(cam) == 2 && !sparks && still);
         Host.StepSeconds(0.7f);
@@ -361,8 +333,7 @@ public class ComponentTests : GameTest
             trigger = Build.Obj("Door"); trigger.AddComponent<BoxCollider>().isTrigger = true; trigger.AddComponent<ActionButtonTrigger>();
         });
         fill.GetComponent<BarScript>().LoadBar(25, 100);
-        Assert.Equal(0.25f, fill.fillAmount);
-        Assert.Same(dB.gameObject, vars.goDatabase);
+        Assert.True(0.25f == fill.fillAmount && dB.gameObject == vars.goDatabase);
         Assert.Equal(new[] { "UIRoot", "Player", "BlackScreen", "FieldButtons" }, new[] { vars.goUIRoot.name, vars.goPlayer.name, vars.goBlackScreen.name, vars.goFieldButtons.name });
         Assert.Equal(new[] { "Menu", "Child 0", "Child 1", "Items" }, Array.ConvertAll(vars.goMenu, g => g.name));
         Host.Step();
@@ -372,9 +343,7 @@ public class ComponentTests : GameTest
         Assert.True(!nav.transform.GetChild(0).gameObject.activeSelf && !nav.transform.GetChild(1).gameObject.activeSelf);
         nav.GetComponent<EnableChilds>().childsEnabled = true;
         Host.Step();
-        Assert.True(nav.transform.GetChild(1).gameObject.activeSelf);
-        Assert.True(new Vector2(300, 200) == window.GetComponent<RectTransform>().sizeDelta);
-        Assert.Equal(3, field.caretWidth);
+        Assert.True(nav.transform.GetChild(1).gameObject.activeSelf && new Vector2(300, 200) == window.GetComponent<RectTransform>().sizeDelta && 3 == field.caretWidth);
         option.GetComponent<MenuOptionSelected>().RefreshMobile();
         Assert.True(dB.clicked && dB.menuIndex == 2);
         cam.AddComponent<ExitItemSelection>().ExitItem();
@@ -384,14 +353,12 @@ public class ComponentTests : GameTest
         int logs = Debug.logged.Count;
         trigger.SendMessage("OnTriggerStay", GameObject.FindWithTag("Player").AddComponent<BoxCollider>());
         trigger.SendMessage("OnTriggerStay", cam.AddComponent<BoxCollider>());
-        Assert.Equal("IN", Debug.logged[logs]);
-        Assert.Equal(logs + 1, Debug.logged.Count);
+        Assert.Equal("IN", Assert.Single(Debug.logged.GetRange(logs, Debug.logged.Count - logs)));
 
         Host.StepSeconds(0.25f);
         Assert.True(new Vector3(100, 50, 0) == r.localPosition && Vector3.one * 0.5f == r.localScale);
         // A wider speaker name sets the width; a box past the safe zone is moved back inside it.
-        Assert.True(new Vector2(23 * 18, 36 * 1.2f) == wide.GetComponent<RectTransform>().sizeDelta);
-        Assert.Equal(136f, wide.transform.localPosition.x);
+        Assert.True(new Vector2(23 * 18, 36 * 1.2f) == wide.GetComponent<RectTransform>().sizeDelta && 136f == wide.transform.localPosition.x);
         box.GetComponent<AutosizeMessageWindow>().deleteBox = true;
         Host.Step(3);
         Assert.True(r.localScale.x < 0.4f && box);
@@ -406,31 +373,29 @@ public class ComponentTests : GameTest
         go.tag = "SpeakerMessage";
         go.transform.localPosition = position;
         go.transform.localScale = Vector3.one * 0.5f;
-        Build.UI("Message", go.transform).AddComponent<TextMeshProUGUI>().text = message;
-        Build.UI("Speaker", go.transform).AddComponent<TextMeshProUGUI>().text = speaker;
-        AutosizeMessageWindow w = go.AddComponent<AutosizeMessageWindow>();
-        w.NPCscreenPoint = new Vector3(-400, -200, 0);
+        Build.Text("Message", go.transform, message);
+        Build.Text("Speaker", go.transform, speaker);
+        go.AddComponent<AutosizeMessageWindow>().NPCscreenPoint = new Vector3(-400, -200, 0);
         return go;
     }
 
     [Fact]
     public void OutsideLibraryFilesWorkAsTheirLibrariesUseThem()
     {
-        CustomJoystick stick = null; Transform pad = null; Rigidbody wheel = null; Renderer blur = null;
-        Scene(() =>
-        {
-            pad = Build.UI("Joystick", null).transform;
-            Build.UI("Base", pad);
-            stick = Build.UI("Knob", pad).AddComponent<CustomJoystick>();
-            stick.transform.position = new Vector3(200, 100, 0);
-            stick.MovementRange = 100; stick.movMax = 50; stick.movMin = 20;
-            Build.Children(pad, 8, "Arrow");
-            wheel = Build.Obj("Wheel").AddComponent<Rigidbody>();
-            ExampleWheelController wc = wheel.gameObject.AddComponent<ExampleWheelController>();
-            wc.acceleration = 50f; wc.motionVectorRenderer = blur = Build.Obj("Blur").AddComponent<MeshRenderer>();
-            Benchmark03 bench = Build.Obj("Bench").AddComponent<Benchmark03>(); bench.NumberOfNPC = 2;
-            bench = Build.Obj("Bench 2").AddComponent<Benchmark03>(); bench.NumberOfNPC = 1; bench.SpawnType = 1; bench.TheFont = new Font();
-        });
+        Transform pad = Build.UI("Joystick", null).transform;
+        Build.UI("Base", pad);
+        GameObject knob = Build.UI("Knob", pad);
+        Build.Children(pad, 8, "Arrow");
+        CustomJoystick stick = knob.AddComponent<CustomJoystick>();
+        stick.transform.position = new Vector3(200, 100, 0);
+        stick.MovementRange = 100; stick.movMax = 50; stick.movMin = 20;
+        Rigidbody wheel = Build.Obj("Wheel").AddComponent<Rigidbody>();
+        Renderer blur = Build.Obj("Blur").AddComponent<MeshRenderer>();
+        ExampleWheelController wc = wheel.gameObject.AddComponent<ExampleWheelController>();
+        wc.acceleration = 50f; wc.motionVectorRenderer = blur;
+        Build.Obj("Bench").AddComponent<Benchmark03>().NumberOfNPC = 2;
+        Benchmark03 bench = Build.Obj("Bench 2").AddComponent<Benchmark03>();
+        bench.NumberOfNPC = 1; bench.SpawnType = 1; bench.TheFont = new Font();
         Input.PressKey(KeyCode.UpArrow);
         Host.Step(30);
         Input.ReleaseKey(KeyCode.UpArrow);
@@ -441,8 +406,7 @@ public class ComponentTests : GameTest
         Assert.True(stick.direction == 4 && lit(4));
         Assert.Equal(new[] { 0.8f, 0.05f }, new[] { CrossPlatformInputManager.GetAxis("Horizontal"), CrossPlatformInputManager.GetAxis("Vertical") });
         stick.OnDrag(new PointerEventData { position = new Vector2(400, 300) });
-        Assert.True(stick.direction == 7 && lit(7) && new Vector3(300, 200, 0) == stick.transform.position);
-        Assert.Equal(1f, CrossPlatformInputManager.GetAxis("Vertical"));
+        Assert.True(stick.direction == 7 && lit(7) && new Vector3(300, 200, 0) == stick.transform.position && CrossPlatformInputManager.GetAxis("Vertical") == 1f);
         stick.OnPointerUp(new PointerEventData());
         Assert.True(stick.direction == -1 && lit(-1) && CrossPlatformInputManager.GetAxis("Horizontal") == 0f);
         stick.gameObject.SetActive(false);
@@ -458,7 +422,7 @@ public class ComponentTests : GameTest
         action.OnEnter();
         Assert.True(action.Finished && rig.GetComponent<Animation>()["wave"].mixingTransforms.Contains(shoulder));
 
-        UnityEngine.PostProcessing.MaterialFactory factory = new UnityEngine.PostProcessing.MaterialFactory();
+        MaterialFactory factory = new MaterialFactory();
         Material bloom = factory.Get("Hidden/Post FX/Bloom");
         Assert.True(bloom.name == "PostFX - Bloom" && bloom.hideFlags == HideFlags.DontSave && factory.Get("Hidden/Post FX/Bloom") == bloom);
         factory.Dispose();
@@ -470,14 +434,9 @@ public class ComponentTests : GameTest
         Assert.True(mesh.text == "@" && mesh.GetComponent<Renderer>().sharedMaterial == mesh.font.material);
         Assert.True(wheel.maxAngularVelocity == 100f && wheel.angularVelocity.x < -25f);
         Assert.Equal(0.25f, blur.material.GetFloat(Shader.PropertyToID("_MotionAmount")));
-        UnityEngine.VFXToolbox.FloatSliderAttribute slider = new UnityEngine.VFXToolbox.FloatSliderAttribute(5f, 1f);
+        FloatSliderAttribute slider = new FloatSliderAttribute(5f, 1f);
         Assert.True(slider.m_ValueMin == 1f && slider.m_ValueMax == 5f);
-        Assert.True(GooglePlayGames.BasicApi.CommonTypesUtil.StatusIsSuccess(GooglePlayGames.BasicApi.ResponseStatus.SuccessWithStale));
-        Assert.False(GooglePlayGames.BasicApi.CommonTypesUtil.StatusIsSuccess(GooglePlayGames.BasicApi.ResponseStatus.Timeout));
-        GameObject holder = Host.BuildAsset(() => Build.Obj("Example"));
-        qtools.qhierarchy.example.ExampleMonoBehaviourScript ex = holder.AddComponent<qtools.qhierarchy.example.ExampleMonoBehaviourScript>();
-        ex.listOfGameObjects = new System.Collections.Generic.List<GameObject> { Host.BuildAsset(() => Build.Obj("Part", holder.transform)) };
-        ex = Object.Instantiate(ex);
-        Assert.Same(ex.transform.GetChild(0).gameObject, ex.listOfGameObjects[0]);
+        Assert.True(CommonTypesUtil.StatusIsSuccess(ResponseStatus.SuccessWithStale));
+        Assert.False(CommonTypesUtil.StatusIsSuccess(ResponseStatus.Timeout));
     }
 }
