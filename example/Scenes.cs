@@ -6,6 +6,8 @@ public static class Scenes
     public static void Register()
     {
         Host.RegisterScene("MainMenu", MainMenuScene.Build);
+        Host.RegisterScene("BattleSelect", BattleSelectScene.Build);
+        Host.RegisterScene("Battle", BattleScene.Build);
         Host.RegisterScene("Credits", CreditsScene.Build);
     }
 }
