@@ -13,7 +13,8 @@ using UnityEngine.Audio;
 ///   0→3, 1→0, 2→4, 3→1, 4→5, 5→6, 6→7. Troop 3 (stage 0) is the tutorial a new game battles.
 ///   The hub reads enemies[troop], so enemy i is the enemy of troop i (eight of each).
 /// - skills are read by id (skills[i].skillID == i) up to 50: 0 none, 1 the locked-slot card,
-///   2..10 top skills, 11..19 special skills (18 reveals the cards), 20..49 enemy skills,
+///   2..10 top skills, 11..19 special skills (18 is second chance: the battle keeps its window
+///   only when skill 18 is equipped), 20..49 enemy skills,
 ///   50 the tutorial potion. Ids with nothing of their own hold a plain filler attack.
 /// - states 0..18 follow BattleLoader's BUFF_ constants, and every skill has one affectedStates
 ///   entry per state, in the same order.
@@ -188,14 +189,15 @@ public static class DatabasePrefab
 
         // Special skills (slots 5-6); BattleLoader acts on the first state each one adds.
         s[11] = Special(11, "Poción roja", "Red Potion", 10, 40, 0, 0, 4);
-        s[12] = Special(12, "Concentración", "Focus", 12, 50, 0, 0, 4);
-        s[13] = Special(13, "Segunda oportunidad", "Second Chance", 13, 0, 0, 0, 5);
+        s[12] = Special(12, "Concentración", "Focus", 12, 50, 3, 0, 4);
+        s[13] = Special(13, "Revelar", "Reveal", 18, 0, 0, 0, 5);
         s[14] = Special(14, "Esquiva", "Sidestep", 15, 0, 0, 1, 4);
         s[15] = Special(15, "Himno de batalla", "Battle Hymn", 6, 0, 30, 3, 5);
-        s[16] = Special(16, "Poción azul", "Blue Potion", 10, 60, 0, 0, 5);
+        s[16] = Special(16, "Poción azul", "Blue Potion", 10, 30, 10, 3, 5);
         s[17] = Special(17, "Esquiva mayor", "Greater Sidestep", 15, 0, 0, 2, 6);
-        s[18] = Special(18, "Revelar", "Reveal", 18, 0, 0, 0, 5);
+        s[18] = Special(18, "Segunda oportunidad", "Second Chance", 13, 0, 0, 0, 5);
         s[19] = Special(19, "Furia", "Fury", 6, 0, 50, 2, 6);
+        s[11].projectile = s[16].projectile = projectile; // the potion the player throws
 
         // Enemy skills: characterAnim is the enemy animator's AnimationIndex.
         s[20] = Skill(20, "Mordisco", "Bite", 8);
@@ -207,7 +209,7 @@ public static class DatabasePrefab
         Add(s[23], 15, 0, 1);
         s[23].buffsBeforeHit = true;
         s[24] = Skill(24, "Embestida", "Bash", 6, charAnim: 1);
-        Add(s[24], 1, 0, 1);
+        Add(s[24], 1, 0, 2);
         s[25] = Skill(25, "Sanguijuela", "Leech", 8, element: 1, anim: 1);
         Add(s[25], 11, 50, 0);
         s[26] = Skill(26, "Maldición", "Curse", 5, element: 1, anim: 2);

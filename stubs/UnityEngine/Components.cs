@@ -127,10 +127,11 @@ namespace UnityEngine
         public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
         void SetValue(string name, object v) { if (!values.ContainsKey(name)) order.Add(name); values[name] = v; }
-        public void SetBool(string name, bool v) { SetValue(name, v); }
+        /// <summary>A trigger is a bool to SetBool/GetBool: false resets it, GetBool reads it while it is pending.</summary>
+        public void SetBool(string name, bool v) { if (!v) triggers.RemoveAll(t => t == name); SetValue(name, v); }
         public void SetBool(int id, bool v) { foreach (string n in order) if (StringToHash(n) == id) { SetValue(n, v); return; } }
         public bool GetBool(int id) { foreach (string n in order) if (StringToHash(n) == id) return GetBool(n); return false; }
-        public bool GetBool(string name) { return values.TryGetValue(name, out object v) && v is bool b && b; }
+        public bool GetBool(string name) { return triggers.Contains(name) || values.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetInteger(string name, int v) { SetValue(name, v); }
         public int GetInteger(string name) { return values.TryGetValue(name, out object v) && v is int i ? i : 0; }
         public void SetFloat(string name, float v) { SetValue(name, v); }

@@ -64,7 +64,7 @@ public class BattleDriver
         NextTurn();
     }
 
-    /// <summary>"Prepare Turn": PrepareTurn; on the player's side CheckCC and "Player Turn".</summary>
+    /// <summary>"Prepare Turn": PrepareTurn; on the player's side CheckCC and "Player Turn" (CAN'T ATTACK when stunned).</summary>
     public string NextTurn()
     {
         State = "Prepare Turn";
@@ -72,7 +72,7 @@ public class BattleDriver
         if (Await("PLAYER TURN", "ENEMY TURN") == "ENEMY TURN") return "ENEMY TURN";
         State = "Check CC";
         bl.CheckCC();
-        Await("READY");
+        if (Await("READY", "CAN'T ATTACK") != "READY") return "CAN'T ATTACK";
         PlayerTurn();
         return "PLAYER TURN";
     }
@@ -149,8 +149,13 @@ public class BattleDriver
             State = "Anti Spam Animation";
             AntiSpamEnd clip = new AntiSpamEnd();
             clip.OnStateEnter(bl.enemyAnimator, default, 0);
+            Host.StepSeconds(1.5f); // the clip plays while the discarded cards fall
             clip.OnStateExit(bl.enemyAnimator, default, 0);
             Await("ANTISPAM END");
+            State = "Cards Appear";
+            bl.AppearDiscardedCards();
+            bl.StartCoroutine(bl.CardAppearAnimationEnd());
+            Await("READY");
         }
         State = "Enemy Attack";
         bl.EnemyAttack();
@@ -172,13 +177,18 @@ public class BattleDriver
             EnemyMover.ProjectileEnemy(0.2f);
             Await("MOVEMENT END");
         }
+        else if (a.triggers.Remove("Buff"))
+        {
+            EnemyMover.MoveEntity(3); // the buff clip's closing event: a walk of no length back to the start reports MOVEMENT END
+            Await("MOVEMENT END");
+        }
         Idle(a);
         if (bl.playerAnimator.triggers.Remove("Damage")) Idle(bl.playerAnimator);
         return EndTurn();
     }
 
     /// <summary>"Turn End": ReadyToNextTurn, then EndTurn on END EVENT.</summary>
-    string EndTurn()
+    public string EndTurn()
     {
         State = "Turn End";
         bl.StartCoroutine(bl.ReadyToNextTurn());
@@ -208,4 +218,19 @@ public class BattleDriver
     }
 
     static void Idle(Animator a) { new IdleReady().OnStateEnter(a, default, 0); }
+
+    /// <summary>
+    /// The player's special-skill clips: UseItem's GetItem and Use events throw the potion (its
+    /// flight ends the clip); Concentration's event applies the buff.
+    /// </summary>
+    public void SpecialClip()
+    {
+        if (bl.playerAnimator.triggers.Remove("UseItem"))
+        {
+            PlayerMover.GetItem();
+            PlayerMover.Use();
+            Assert.True(Host.StepUntil(() => bl.canClick, 600), "the potion did not land");
+        }
+        else if (bl.playerAnimator.triggers.Remove("Concentration")) PlayerMover.ApplyBuff();
+    }
 }

@@ -15,7 +15,7 @@ public class BattleTests : GameTest
     }
 
     /// <summary>Deals the board again with fixed skills (slot per card) once the scene has dealt it.</summary>
-    static void Deal(BattleLoader bl, params int[] skills)
+    internal static void Deal(BattleLoader bl, params int[] skills)
     {
         for (int i = 0; i < skills.Length; i++) bl.cartas[i].GetComponent<CardManager>().skill = skills[i];
     }
