@@ -30,12 +30,12 @@ public class BattleTurnTests : GameTest
         return new EnemySkills(id, new[] { turn, 0 }) { skillId = skill, rating = rating, byTurn = turn > 0 };
     }
 
-    /// <summary>The player's turn: two cards of different skills (Slash 14, Double Cut 18 on the slime), the attack, its end.</summary>
+    /// <summary>The player's turn: two cards of different skill slots (Slash 14, Double Cut 18 on the slime), the attack, its end.</summary>
     static string PlayerAttacks(BattleDriver d, int a = 0, int b = 1)
     {
-        BattleTests.Deal(d.bl, 0, 1);
-        d.Flip(a);
-        d.Flip(b);
+        BattleTests.Deal(d.bl, a, b);
+        d.Flip(0);
+        d.Flip(1);
         return d.Attack();
     }
 
@@ -156,6 +156,31 @@ public class BattleTurnTests : GameTest
         Assert.Equal("PLAYER TURN", d.NextTurn());
         Assert.Equal(82, bl.playerCurrentHP);           // then 10 a turn
         Assert.Equal("2", Text(bl.playerBuffsUI.transform.GetChild(0).GetChild(0)));
+    }
+
+    [Fact]
+    public void SundersDefenceDownSitsInTheEnemysDebuffsUntilItRunsOut()
+    {
+        BattleDriver d = BattleDriver.Load(0, setup: (dB, bS) => dB.gameCharacters[1].equippedSkills[1].equippedSkill = 7);
+        d.Begin();
+        BattleLoader bl = d.bl;
+        PlayerAttacks(d);                               // Slash, then Sunder
+        Buffs down = Assert.Single(bl.enemyBuffs);
+        Assert.Equal((3, 25, 2, true), (down.buff, down.effectPower, down.duration, down.debuff));
+        Host.Step();
+        Transform icon = bl.enemyDebuffsUI.transform.GetChild(0);
+        icon.GetComponent<BuffInfo>().OpenBuffInfo();
+        Assert.Equal("Defense down", Text(bl.buffWindow.transform.GetChild(0)));
+        Assert.Equal("-25%", Text(bl.buffWindow.transform.GetChild(2).GetChild(0)));
+
+        Assert.Equal("ENEMY TURN", d.NextTurn());
+        Assert.Equal("1", Text(icon.GetChild(0)));
+        d.EnemyTurn();
+        d.NextTurn();
+        PlayerAttacks(d, 0, 2);
+        Assert.Equal("ENEMY TURN", d.NextTurn());
+        Assert.Empty(bl.enemyBuffs);
+        Assert.True(icon == null);
     }
 
     // ---------------------------------------------------------------- 26. special skills
