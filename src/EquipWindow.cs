@@ -5,12 +5,8 @@ public class EquipWindow : MonoBehaviour {
 
     //*Ventana de equipo: muestra la vida, el ataque y la proteccion del jugador con el equipo puesto
 
-    void Start() {
-        UpdateStats();
-    }
-
     /// <summary>
-    /// Shown at Start and after every weapon or armour swap. Each of children 0 to 2 (HP, attack,
+    /// Called after every weapon or armour swap. Each of children 0 to 2 (HP, attack,
     /// protection) holds its value text at child 1.
     /// </summary>
     public void UpdateStats() {

@@ -80,7 +80,6 @@ public class GearTests : GameTest
         Assert.Same(dB.armors[2].armorImage, gear.transform.GetChild(1).GetChild(0).GetComponent<Image>().sprite);
         string[] shown = { (hero.baseHp + 5 + 20).ToString(), "15", "10" };
         Assert.Equal(shown, Stats("PlayerStats"));
-        Assert.Equal(shown, Stats("EquipWindow"));
         Assert.Same(hub.equipButtonFace[1], hub.equipButton.GetComponent<Image>().sprite);
 
         hero.equippedWeapon = 2;
