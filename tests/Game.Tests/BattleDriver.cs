@@ -282,12 +282,7 @@ public class BattleDriver
     /// </summary>
     public void Tutorial()
     {
-        Idle(bl.playerAnimator);
-        Idle(bl.enemyAnimator);
-        Await("START");
-        bl.Countdown();
-        Await("START");
-        NextTurn();
+        Begin();                                         // Countdown starts the tutorial
         Read();                                          // Welcome
         Assert.Equal("NEXT CARD", TapCard(0));
         Read();
