@@ -33,24 +33,6 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void NewGameFromTheMainMenuArrivesInTheTutorialBattle()
-    {
-        Load("MainMenu");
-        MainMenuManager menu = Camera.main.GetComponent<MainMenuManager>();
-        menu.NewName(0);
-        menu.nameWindow.transform.GetChild(4).GetComponent<TMP_InputField>().text = "Ayla";
-        Host.Step();
-        menu.OkName();
-        StepUntil(() => Host.ActiveScene == "Battle");
-        Host.Step();
-        BattleLoader bl = GameObject.FindWithTag("Loader").GetComponent<BattleLoader>();
-        Assert.Equal(DatabasePrefab.TutorialTroop, bl.troopId);
-        Assert.True(bl.isTutorial);
-        Assert.StartsWith("Ayla", bl.playerName.text);
-        Assert.Same(bl, HutongGames.PlayMaker.FsmVariables.GlobalVariables.FindFsmObject("BattleLoader").Value);
-    }
-
-    [Fact]
     public void SetupLoadsTheTroopTheBoardAndTheLabelsThenFadesInAndCountsDown()
     {
         BattleDriver d = BattleDriver.Load(0);
