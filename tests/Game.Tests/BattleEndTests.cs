@@ -139,8 +139,10 @@ public class BattleEndTests : GameTest
         d.Begin();
         bl.nextTurn = 1;
         bl.playerCurrentHP = 5;
-        d.NextTurn();
-        Assert.Equal("LOSE", d.EnemyTurn());
+        Assert.Equal("ENEMY TURN", d.NextTurn());
+        Assert.Equal("LOSE", d.EnemyTurn());                               // an enemy hit that empties the player's HP
+        Assert.True(bl.playerDead);
+        Assert.Contains("Dead", bl.playerAnimator.triggers);
         d.State = "Lose";
         bl.Lose();
         bl.GameOver();

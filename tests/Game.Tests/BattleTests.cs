@@ -199,20 +199,6 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void AnEnemyHitThatEmptiesThePlayersHpLoses()
-    {
-        BattleDriver d = BattleDriver.Load(0);
-        BattleLoader bl = d.bl;
-        d.Begin();
-        bl.nextTurn = 1;
-        bl.playerCurrentHP = 5;
-        Assert.Equal("ENEMY TURN", d.NextTurn());
-        Assert.Equal("LOSE", d.EnemyTurn());
-        Assert.True(bl.playerDead);
-        Assert.Contains("Dead", bl.playerAnimator.triggers);
-    }
-
-    [Fact]
     public void TheEnemyPicksTheBestRatedSkillItsTurnAndHpAllow()
     {
         static EnemySkills Rule(int id, int skill, int rating, int[] turn = null, int hp = 0)
