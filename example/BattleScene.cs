@@ -314,14 +314,14 @@ public static class BattleScene
         }));
     }
 
-    /// <summary>The damage number prefab: critical mark on the root, background (0), number (1), heal sound.</summary>
+    /// <summary>The damage number prefab: an Image on the root and the critical mark (0), both off until a critical hit; number (1), heal sound.</summary>
     static GameObject DamageTextPrefab()
     {
         return damageTextPrefab ?? (damageTextPrefab = Host.BuildAsset(() =>
         {
             Image root = global::Build.Image("Damage Numbers", null);
             root.enabled = false;
-            global::Build.Image("Background", root.transform);
+            global::Build.Image("Critical", root.transform).enabled = false;
             global::Build.Text("Number", root.transform);
             root.gameObject.AddComponent<NumbersSound>().healSound = global::Build.Clip("heal");
             return root.gameObject;

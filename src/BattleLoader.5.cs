@@ -307,6 +307,7 @@ public partial class BattleLoader : MonoBehaviour {
 			barImage.fillAmount = 1f;
 			}
 
+		offExp = xpWin;
 		expReady = true;
 	}
 

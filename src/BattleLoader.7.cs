@@ -707,6 +707,7 @@ public partial class BattleLoader : MonoBehaviour
                 break;
             default:
                 t.color = Color.white;
+                t.text = string.Empty;
                 break;
         }
     }

@@ -76,7 +76,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.Name == "children" || f.Name == "parentT") continue;
-                    if (!native && !Serialized(f)) continue;
+                    if (native ? f.IsNotSerialized : !Serialized(f)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }

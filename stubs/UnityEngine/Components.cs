@@ -74,7 +74,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        float startedAt;
+        [System.NonSerialized] float startedAt;
         public float duration = 1f;
         public bool loop;
         public Color startColor = Color.white;
@@ -82,7 +82,7 @@ namespace UnityEngine
         public bool isPlaying { get { return IsAlive(); } }
         public void Play() { startedAt = Time.time; }
         public void Stop() { startedAt = -duration - 1; }
-        /// <summary>Alive while its duration has not passed since it was made or last played.</summary>
+        /// <summary>Alive while its duration has not passed since it was made (a clone too) or last played.</summary>
         public bool IsAlive() { return loop || Time.time - startedAt < duration; }
         public bool IsAlive(bool withChildren) { return IsAlive(); }
         public ParticleSystem() { startedAt = Time.time; }

@@ -82,6 +82,17 @@ public class BattleEndTests : GameTest
     }
 
     [Theory]
+    [InlineData(4, 30, 30)]                                         // all stars owned: no EXP, the bar stays
+    [InlineData(3, 50, 0)]                                          // 50 + 50 lands on level 2's 100: the bar ends empty
+    public void TheExpKeptIsWhereTheBarEnds(int ranks, int exp, int kept)
+    {
+        BattleLoader bl = Won(0, (dB, bS) => { bS.receivedRanks[1] = ranks; dB.gameCharacters[1].level = 2; dB.gameCharacters[1].exp = exp; }).bl;
+        bl.LoadBattleSelect();
+        StepUntil(() => Host.ActiveScene == "BattleSelect");
+        Assert.Equal((kept, kept), (Hero(bl).exp, bl.betweenScenes.Load(0).exp));
+    }
+
+    [Theory]
     [InlineData(9, 750)]
     [InlineData(10, 0)]
     public void TheLevelCapStopsLevelUpsAndLeavesTheBarFull(int level, int exp)

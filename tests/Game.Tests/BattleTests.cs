@@ -182,6 +182,31 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void OnlyAFocusedHitLightsItsNumbersCriticalMark()
+    {
+        BattleLoader bl = BattleDriver.Load(1).bl;
+        bl.skillAttack.Add(new SkillAttack(0, 0, 2, new List<FocusedAttacks> { new FocusedAttacks(1, 0) }));
+        bl.ApplyAttack(0, 2, 1);                       // the focused repetition
+        bl.ApplyAttack(0, 1, 1);
+        Transform[] numbers = bl.enemyCombatText.transform.Cast<Transform>().ToArray();
+        Assert.Equal(new[] { true, false }, numbers.Select(n => n.GetChild(0).GetComponent<Image>().enabled));
+        Assert.DoesNotContain(numbers, n => n.GetComponent<Image>().enabled);
+    }
+
+    [Fact]
+    public void AHitEffectMadeLaterStillPlaysItsSecondThenGoes()
+    {
+        BattleLoader bl = BattleDriver.Load(0).bl;
+        Host.StepSeconds(2f);
+        AnimHits hit = bl.databaseScript.anims[bl.databaseScript.skills[0].animationGraphicId].animHits[0];
+        bl.StartCoroutine(bl.DoAttackHits(hit.animationGraphic, hit.graphicColor, 0, 0, hit.hitXY, hit.scale, hit.eulerRot, true, 0));
+        Host.StepSeconds(0.9f);
+        Assert.Contains(bl.enemyTarget.transform.Cast<Transform>(), t => t.name == "Hit FX(Clone)");
+        Host.StepSeconds(0.2f);
+        Assert.DoesNotContain(bl.enemyTarget.transform.Cast<Transform>(), t => t.name == "Hit FX(Clone)");
+    }
+
+    [Fact]
     public void TheEnemysTurnHitsThePlayerAfterArmourAndHandsTheTurnBack()
     {
         BattleDriver d = Flipped(0, 1);

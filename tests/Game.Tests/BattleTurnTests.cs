@@ -99,6 +99,15 @@ public class BattleTurnTests : GameTest
     }
 
     [Fact]
+    public void AStateWithoutAValueLineShowsItEmptyAfterAnotherStatesWindow()
+    {
+        BattleLoader bl = Slime().bl;
+        bl.OpenBuffInfo(10, 10, 3);                     // regeneration: "10 HP"
+        bl.OpenBuffInfo(1, 0, 1);                       // stun
+        Assert.Equal(("Stunned", "1 turn", ""), (Text(bl.buffWindow.transform.GetChild(0)), Text(bl.buffWindow.transform.GetChild(1).GetChild(0)), Text(bl.buffWindow.transform.GetChild(2).GetChild(0))));
+    }
+
+    [Fact]
     public void AStunCostsThePlayerOneTurnAndRunsOut()
     {
         BattleDriver d = Slime(rules: new[] { Rule(0, 20, 1), Rule(1, 24, 5, turn: 1) });
