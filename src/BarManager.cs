@@ -56,9 +56,8 @@ public class BarManager : MonoBehaviour
         float initFillAmount = bar.fillAmount;
 
         float i = 0;
-        // Lerp reaches endFillAmout exactly once i passes 1, which ends the loop after about time
-        // seconds.
-        while (bar.fillAmount != endFillAmout)
+        // The loop ends once i passes 1, after about time seconds, with the fill on endFillAmout.
+        while (i < 1)
         {
             i += Time.deltaTime * (1 / time);
             bar.fillAmount = Mathf.Lerp(initFillAmount, endFillAmout, i);

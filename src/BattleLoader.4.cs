@@ -180,10 +180,10 @@ public partial class BattleLoader : MonoBehaviour {
         // has no valid index.
         finalSkillId = possibleSkills[Random.Range(0, possibleSkills.Count)];
 
-        // A one-time skill is recorded so that later turns treat it as excluded.
+        // A one-time skill's position in the list is recorded so that later turns treat it as excluded.
         if (databaseScript.enemies[databaseScript.troops[troopId].enemyID[0]].enemySkills[finalSkillId].oneTimeOnly)
         {
-            excludedEnemySkills.Add(databaseScript.enemies[databaseScript.troops[troopId].enemyID[0]].enemySkills[finalSkillId].enemySkillId);
+            excludedEnemySkills.Add(finalSkillId);
         }
 
         // From here on, enemySkill holds the id into databaseScript.skills, not the position in

@@ -106,8 +106,8 @@ public partial class BattleLoader : MonoBehaviour {
 
 		int totalStars = 0;
 		for(int i = 0; i < betweenScenes.receivedRanks.Count; i++){
-			// Only stages with a stored rank above 0 are counted, and each adds stored + 1 stars.
-			if(betweenScenes.receivedRanks[i] > 0){
+			// Only stages with a stored rank of 0 or above are counted, and each adds stored + 1 stars.
+			if(betweenScenes.receivedRanks[i] > -1){
 				totalStars += betweenScenes.receivedRanks[i] + 1;
 			}
 		}
@@ -380,7 +380,7 @@ public partial class BattleLoader : MonoBehaviour {
 			}
 			switch(enemyBuffs[appliedBuff].buff){
 			case 10:
-				HPManualRecover(true, enemyBuffs[appliedBuff].effectPower);
+				HPManualRecover(false, enemyBuffs[appliedBuff].effectPower);
 				break;
 			default:
 				break;
@@ -491,7 +491,7 @@ public partial class BattleLoader : MonoBehaviour {
 													damageNumbers.transform.localPosition.y - Random.Range(100, -100), damageNumbers.transform.localPosition.z);
 			}
 			if(critical){
-				damageNumbers.transform.GetComponent<Image>().enabled = true;
+				damageNumbers.transform.GetChild(0).GetComponent<Image>().enabled = true;
 			}
 			damageNumbers.transform.GetChild(1).GetComponent<TMP_Text>().text = damage.ToString();
 

@@ -346,9 +346,8 @@ public partial class BattleLoader : MonoBehaviour {
             AnimationGO.GetComponent<ParticleSystem>().startColor = animColor;
         } else {
             AnimationGO = Instantiate(graphicAnim, playerTarget.transform, false);
-            // Mirrors the effect on the player side, but the localScale assignment below
-            // overwrites this mirroring.
-            AnimationGO.transform.localScale = new Vector3(-AnimationGO.transform.localScale.x, AnimationGO.transform.localScale.y, AnimationGO.transform.localScale.z);
+            // Mirrors the effect on the player side through the scale set below.
+            scale = new Vector3(-scale.x, scale.y, scale.z);
             AnimationGO.GetComponent<ParticleSystem>().startColor = animColor;
         }
         AnimationGO.transform.localScale = scale;
@@ -357,10 +356,9 @@ public partial class BattleLoader : MonoBehaviour {
         AnimationGO.GetComponent<ParticleSystem>().startRotation = rotation.x * Mathf.Deg2Rad;
     }
     public IEnumerator FlashOnTarget(float delay, float duration, Color32 flashColor) {
-        // The starting values are read from the player's material, but only the enemy's material
-        // is changed below. At the end the enemy is set back to these player values.
-        var initialBrightness = playerBattlerMaterial.sharedMaterial.GetFloat("_Brightness");
-        var initialSaturation = playerBattlerMaterial.sharedMaterial.GetFloat("_Saturation");
+        // The enemy's material flashes and is set back to these starting values at the end.
+        var initialBrightness = enemyBattlerMaterial.sharedMaterial.GetFloat("_Brightness");
+        var initialSaturation = enemyBattlerMaterial.sharedMaterial.GetFloat("_Saturation");
         var flashBrightness = 2f;
         var flashSaturation = initialSaturation;
 

@@ -443,14 +443,14 @@ public partial class BattleLoader : MonoBehaviour
 
         if (player)
         {
-            // buffOrder indexes the playerBuffs list itself and is not a childOrder. Every other
-            // entry of the same kind (buff or debuff) with childOrder above 0 moves down by one,
-            // so the remaining icons keep matching their UI sibling positions.
+            // buffOrder indexes the playerBuffs list itself and is not a childOrder. Every entry of
+            // the same kind (buff or debuff) after the removed one's icon moves down by one, so the
+            // remaining icons keep matching their UI sibling positions.
             if(playerBuffs[buffOrder].debuff == false)
             {
                 for(int i = 0; i < playerBuffs.Count; i++)
                 {
-                    if(playerBuffs[i].debuff == false && playerBuffs[i].childOrder > 0)
+                    if(playerBuffs[i].debuff == false && playerBuffs[i].childOrder > playerBuffs[buffOrder].childOrder)
                     {
                         playerBuffs[i].childOrder -= 1;
                     }
@@ -460,7 +460,7 @@ public partial class BattleLoader : MonoBehaviour
             {
                 for (int i = 0; i < playerBuffs.Count; i++)
                 {
-                    if (playerBuffs[i].debuff == true && playerBuffs[i].childOrder > 0)
+                    if (playerBuffs[i].debuff == true && playerBuffs[i].childOrder > playerBuffs[buffOrder].childOrder)
                     {
                         playerBuffs[i].childOrder -= 1;
                     }
@@ -477,7 +477,7 @@ public partial class BattleLoader : MonoBehaviour
             {
                 for (int i = 0; i < enemyBuffs.Count; i++)
                 {
-                    if (enemyBuffs[i].debuff == false && enemyBuffs[i].childOrder > 0)
+                    if (enemyBuffs[i].debuff == false && enemyBuffs[i].childOrder > enemyBuffs[buffOrder].childOrder)
                     {
                         enemyBuffs[i].childOrder -= 1;
                     }
@@ -487,7 +487,7 @@ public partial class BattleLoader : MonoBehaviour
             {
                 for (int i = 0; i < enemyBuffs.Count; i++)
                 {
-                    if (enemyBuffs[i].debuff == true && enemyBuffs[i].childOrder > 0)
+                    if (enemyBuffs[i].debuff == true && enemyBuffs[i].childOrder > enemyBuffs[buffOrder].childOrder)
                     {
                         enemyBuffs[i].childOrder -= 1;
                     }

@@ -597,6 +597,10 @@ public partial class BattleLoader : MonoBehaviour
 							rankText.color = Color.cyan;
 							num = "2";
 							break;
+						case 0:
+							rankText.color = Color.grey;
+							num = "1";
+							break;
 					}                    
                     // Shows the grade just reached and its time limit as mm:ss. For a limit of 125
                     // seconds: 125 / 60 = 2 and 125 - 2 * 60 = 5, giving "02:05".

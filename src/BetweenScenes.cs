@@ -203,7 +203,7 @@ public class BetweenScenes : MonoBehaviour{
 			// The binder limits which types the file may rebuild, so a tampered file fails with a
 			// SerializationException instead of making other objects.
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open(Application.persistentDataPath + "/rPairsGame.dat", FileMode.Open);
+			using FileStream file = File.Open(Application.persistentDataPath + "/rPairsGame.dat", FileMode.Open);
 			PlayerData data = (PlayerData)bf.Deserialize(file);
 			file.Close();
 
@@ -297,7 +297,7 @@ public class BetweenScenes : MonoBehaviour{
 		{
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open(Application.persistentDataPath + "/rPairsGame.dat", FileMode.Open);
+			using FileStream file = File.Open(Application.persistentDataPath + "/rPairsGame.dat", FileMode.Open);
 			PlayerData data = (PlayerData)bf.Deserialize(file);
 			file.Close();
 

@@ -23,7 +23,8 @@ public class ButtonAnim : MonoBehaviour{
     private void Awake(){
         button = transform;
 
-        // This is only a starting value. PressButton reads the scale again on every press.
+        // This is only a starting value. PressButton reads the scale again on a press that finds
+        // the button released.
         initScale = button.localScale;
 
         bImage = GetComponent<Image>();
@@ -45,12 +46,12 @@ public class ButtonAnim : MonoBehaviour{
                 se2.enabled = true;
             }
 
-        // The current scale is taken as the base every time. Two presses without a release go from
-        // 1 to 0.95 to 0.9025, and the release then returns to 0.95.
-        initScale = button.localScale;
+        // The current scale is taken as the base unless the button is still pressed, so a second
+        // press before the release keeps 0.95 and the release returns to 1.
+        if (button.localScale != initScale - pressScale) initScale = button.localScale;
         
         //Press Scale is 5%
-        pressScale = button.localScale * 0.05f;
+        pressScale = initScale * 0.05f;
 
 
         // For example, a scale of 1 becomes 0.95.

@@ -129,9 +129,8 @@ public class BuyOption : MonoBehaviour{
             if(db.weapons[itemId].physicalArmor > 0){
                 GameObject gOStats = Instantiate<GameObject>(iBS.gearStatsWindow.GetComponent<StatsPrefab>().statsPrefab, iBS.gearStatsWindow.transform.GetChild(3).transform, false);
 
-                // This icon is set on child 0 itself, while the other rows set it on child 0's
-                // first child. This row also gets no comparison colour.
-                gOStats.transform.GetChild(0).GetComponent<Image>().sprite = iBS.statsSprites[2];
+                // This row gets no comparison colour.
+                gOStats.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().sprite = iBS.statsSprites[2];
                 gOStats.transform.GetChild(1).GetComponent<TMP_Text>().text = "Physical Protection"; 
                 gOStats.transform.GetChild(2).GetComponent<TMP_Text>().text = db.weapons[itemId].physicalArmor.ToString();
 
@@ -241,9 +240,8 @@ public class BuyOption : MonoBehaviour{
             if(db.armors[itemId].physicalAttack > 0){
                 GameObject gOStats = Instantiate<GameObject>(iBS.gearStatsWindow.GetComponent<StatsPrefab>().statsPrefab, iBS.gearStatsWindow.transform.GetChild(3).transform, false);
 
-                // This row has the same layout as the weapon armor row: the icon is on child 0
-                // itself and no colour is set.
-                gOStats.transform.GetChild(0).GetComponent<Image>().sprite = iBS.statsSprites[0];
+                // Like the weapon armor row, this row gets no comparison colour.
+                gOStats.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().sprite = iBS.statsSprites[0];
                 gOStats.transform.GetChild(1).GetComponent<TMP_Text>().text = "Physical Attack"; 
                 gOStats.transform.GetChild(2).GetComponent<TMP_Text>().text = db.armors[itemId].physicalAttack.ToString();
 

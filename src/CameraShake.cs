@@ -26,7 +26,7 @@ public class CameraShake : MonoBehaviour
             // At 50 per second the first leg lasts about 0.02 s, shorter than a 60 fps frame, so
             // it usually completes in one step; later legs at 30 and 20 take longer.
             i += Time.deltaTime * 50;
-            cam.localEulerAngles = Vector3.Lerp(initEuler, shake, i);
+            cam.localEulerAngles = Vector3.Lerp(initEuler, initEuler + shake, i);
             yield return 0;
         }
         i = 0;
@@ -34,7 +34,7 @@ public class CameraShake : MonoBehaviour
         while (i < 1)
         {
             i += Time.deltaTime * 30;
-            cam.localEulerAngles = Vector3.Lerp(shake, initEuler, i);
+            cam.localEulerAngles = Vector3.Lerp(initEuler + shake, initEuler, i);
             yield return 0;
         }
         i = 0;
@@ -43,7 +43,7 @@ public class CameraShake : MonoBehaviour
         {
             i += Time.deltaTime * 20;
             // The second swing goes to the mirrored offset, 1.2 times larger.
-            cam.localEulerAngles = Vector3.Lerp(initEuler, -shake * 1.2f, i);
+            cam.localEulerAngles = Vector3.Lerp(initEuler, initEuler - shake * 1.2f, i);
             yield return 0;
         }
         i = 0;
@@ -51,7 +51,7 @@ public class CameraShake : MonoBehaviour
         while (i < 1)
         {
             i += Time.deltaTime * 20;
-            cam.localEulerAngles = Vector3.Lerp(-shake * 1.2f, initEuler, i);
+            cam.localEulerAngles = Vector3.Lerp(initEuler - shake * 1.2f, initEuler, i);
             yield return 0;
         }
 

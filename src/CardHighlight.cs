@@ -65,7 +65,8 @@ public class CardHighlight : MonoBehaviour
             highlight.color = Color.Lerp(highlight.color, alphaColor, i);
             yield return 0;
         }
-
+        // An Appear started meanwhile keeps the highlight on.
+        if (allowLerp != 0) yield break;
 
         // Scale and colour are restored after deactivation so the next activation starts from
         // rest.

@@ -235,8 +235,9 @@ public class CardManager : MonoBehaviour
     }
 
     public IEnumerator ShowCard(float time, float showTime) {
-        Vector3 initialScale = transform.localScale;
-        Vector3 endScale = new Vector3(0.1f, transform.localScale.y, transform.localScale.z);
+        // The flip runs between the rest scale and edge-on, whatever the blink's scale now.
+        Vector3 initialScale = this.initialScale;
+        Vector3 endScale = new Vector3(0.1f, initialScale.y, initialScale.z);
         initScript.RevealCardClick(initScript.activeSpecialSkill);
         initScript.EndarkExceptCards(true, thisCard);
         initScript.canClick = false;
@@ -306,8 +307,8 @@ public class CardManager : MonoBehaviour
         
         Vector3 initialScale = transform.localScale;
         Vector3 endScale = new Vector3(0.1f, transform.localScale.y, transform.localScale.z);
-        Vector3 flippedScale = new Vector3(0.1f, transform.localScale.y, transform.localScale.z);
-        Vector3 initScale = transform.localScale;
+        Vector3 flippedScale = new Vector3(0.1f, this.initialScale.y, this.initialScale.z);
+        Vector3 initScale = this.initialScale;
         initScript.SecondChanceCooldown(initScript.activeSpecialSkill);
         
         // Fades the swap marker (child 1) on every card except this one.
@@ -332,8 +333,8 @@ public class CardManager : MonoBehaviour
 
         float i = 0;
 
-        // Compares only X, the flipping axis; at 12 per second each half-flip takes about 0.08 s.
-        while (transform.localScale.x != flippedScale.x)
+        // At 12 per second each half-flip takes about 0.08 s.
+        while (i < 1)
         {
             i += Time.deltaTime * 12;
             transform.localScale = Vector3.Lerp(initScale, flippedScale, i);
@@ -346,7 +347,7 @@ public class CardManager : MonoBehaviour
         i = 0;
 
 
-        while (transform.localScale.x != initScale.x)
+        while (i < 1)
         {
             i += Time.deltaTime * 12;
             transform.localScale = Vector3.Lerp(flippedScale, initScale, i);

@@ -51,6 +51,11 @@ public class CreditsManager : MonoBehaviour {
 			yield return 0;
 		}
 
+		// The music's fade-in ends first, so the fade-out starts from full.
+		while (music.volume < 1f) {
+			yield return 0;
+		}
+
 		r = 0f;
 
 		// Fade-out takes 4 seconds (rate 0.25) and starts only once the credits reach endPos.

@@ -35,7 +35,7 @@ public class DragonSpecialEvents : MonoBehaviour {
 		Vector3 leftPos = new Vector3 (-2,height,initPos.z);
 
 		Vector3 normalAngles = dragonT.localEulerAngles;
-		Vector3 turnAngles = new Vector3 (normalAngles.x, normalAngles.x + 90, normalAngles.z);
+		Vector3 turnAngles = new Vector3 (normalAngles.x, normalAngles.y + 90, normalAngles.z);
 
 		//Lift up
 		while (r < 1) {

@@ -126,7 +126,7 @@ public class EquipmentButton: MonoBehaviour
             if (db.weapons[itemId].physicalArmor > 0)
             {
                 var armorTransform = Instantiate(iBS.gearStatsWindow.GetComponent<StatsPrefab>().statsPrefab, iBS.gearStatsWindow.transform.GetChild(3).transform, false);
-                armorTransform.transform.GetChild(0).GetComponent<Image>().sprite = iBS.statsSprites[2];
+                armorTransform.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().sprite = iBS.statsSprites[2];
                 armorTransform.transform.GetChild(1).GetComponent<TMP_Text>().text = "Physical Protection";
                 var armorColor = Color.white;
                 if (db.weapons[itemId].physicalArmor != db.weapons[db.gameCharacters[1].equippedWeapon].physicalArmor)

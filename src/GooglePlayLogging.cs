@@ -84,6 +84,7 @@ public class GooglePlayLogging : MonoBehaviour {
     {
         if (PlayGamesPlatform.Instance.localUser.authenticated)
         { 
+            LoadAchievements();
             PlayGamesPlatform.Instance.ShowAchievementsUI();
         }
         else
@@ -136,11 +137,11 @@ public class GooglePlayLogging : MonoBehaviour {
                 (bool success) => { });
             }
 
-            // Each rank entry above zero adds its value plus one; an entry of 0 adds nothing.
+            // Each rank entry of zero or above adds its value plus one.
             int rankUps = 0;
             for(int i =0; i < bS.receivedRanks.Count; i++)
             {
-                if(bS.receivedRanks[i] > 0)
+                if(bS.receivedRanks[i] > -1)
                     rankUps += bS.receivedRanks[i] + 1;
             }
             // Unlocks only on an exact total of 35, not on 35 or more.

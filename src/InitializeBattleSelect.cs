@@ -780,10 +780,10 @@ public class InitializeBattleSelect : MonoBehaviour {
         
         headerStatusWindow.transform.GetChild(6).transform.GetChild(0).GetComponent<TMP_Text>().text = dB.gold.ToString();
         int rankAmount = 0;
-        // Only stages with rank 1 or higher add stars, at rank + 1 each. For example, ranks [2, 0,
-        // 4] give 3 + 5 = 8 toward "/ 35".
+        // Only stages with rank 0 or higher add stars, at rank + 1 each. For example, ranks [2, 0,
+        // 4] give 3 + 1 + 5 = 9 toward "/ 35".
         for (int i = 0; i < betweenScenes.receivedRanks.Count; i++) {
-            if (betweenScenes.receivedRanks[i] > 0) {
+            if (betweenScenes.receivedRanks[i] > -1) {
                 rankAmount = rankAmount + (betweenScenes.receivedRanks[i] + 1);
             }
         }

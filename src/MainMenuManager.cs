@@ -103,10 +103,10 @@ public class MainMenuManager : MonoBehaviour {
 					saveGamesSlot.transform.GetChild(i).transform.GetChild(0).transform.GetChild(2).GetComponent<TMP_Text>().text = "Lv. " + bS.saveSlot[i].level;
 				}
 				int actSkills = 0;
-				// A rank above zero counts as rank plus one, so ranks 2 and 0 and 1 give 3 + 2 = 5
-				// of the 35 shown.
+				// A rank of zero or above counts as rank plus one, so ranks 2 and 0 and 1 give
+				// 3 + 1 + 2 = 6 of the 35 shown.
 				for(int p = 0; p < bS.saveSlot[i].receivedRanks.Count; p++){
-					if(bS.saveSlot[i].receivedRanks[p] > 0)
+					if(bS.saveSlot[i].receivedRanks[p] > -1)
 						actSkills += bS.saveSlot[i].receivedRanks[p] + 1;
 				}
 				saveGamesSlot.transform.GetChild(i).transform.GetChild(0).transform.GetChild(3).GetComponent<TMP_Text>().text = actSkills + " / 35";

@@ -8,14 +8,14 @@ public class SkillAttack : IComparable<SkillAttack>
     public int order, skill, times;
     public List<FocusedAttacks> focusedAttacks;
     /// <summary>
-    /// sortOrder is never assigned here, so it stays 0 and every comparison of two instances
-    /// returns 0.
+    /// The order given at construction; lists of attacks sort by it.
     /// </summary>
     int sortOrder;
 
     public SkillAttack(int newOrder, int newSkill, int newTimes, List<FocusedAttacks> newFocusedAttacks)
     {
         order = newOrder;
+        sortOrder = newOrder;
         skill = newSkill;
         times = newTimes;
         focusedAttacks = newFocusedAttacks;

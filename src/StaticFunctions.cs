@@ -201,7 +201,7 @@ public static class StaticFunctions
 
         float i = 0f;
         //First lerp to make the card smaller
-        while (card.transform.localScale.x != flippedScale.x)
+        while (i < 1)
         {   //Move i
             i += (Time.deltaTime * 7f);
             //Change the Scale where i is the point between init and flipped at the moment
@@ -212,7 +212,7 @@ public static class StaticFunctions
         //Direction change, we start to increase the initScale again, so we need to pass the I to 0
         i = 0f;
         //Second lerp to "Open" the card again
-        while (card.transform.localScale.x != initScale.x)
+        while (i < 1)
         {
             i += (Time.deltaTime * 7f);
             card.transform.localScale = Vector3.Lerp(flippedScale, initScale, i);
@@ -285,7 +285,7 @@ public static class StaticFunctions
 
             //Il primo FLIPpazzo
             i = 0f;
-            while (cardT.transform.localScale.x != flippedScale.x)
+            while (i < 1)
             {   //Move i
                 // The parent card flips at 10 per second, a little faster than the number's 6.
                 i += (Time.deltaTime * 10f);
@@ -297,7 +297,7 @@ public static class StaticFunctions
             //Direction change, we start to increase the initScale again, so we need to pass the I to 0
             i = 0f;
             //Second lerp to "Open" the card again
-            while (cardT.transform.localScale.x != initScaleCard.x)
+            while (i < 1)
             {
                 i += (Time.deltaTime * 10f);
                 cardT.transform.localScale = Vector3.Lerp(flippedScale, initScaleCard, i);
@@ -530,8 +530,9 @@ public static class StaticFunctions
     {
         clickBlocker.active = true;
         int forRest = 0;
-        // Only forRest++ belongs to this if. SetParent below always runs.
-        if (clickBlocker.transform.parent == currentWindow.transform.parent)
+        // Only forRest++ belongs to this if, for a blocker already before the window. SetParent
+        // below always runs.
+        if (clickBlocker.transform.parent == currentWindow.transform.parent && clickBlocker.transform.GetSiblingIndex() < currentWindow.transform.GetSiblingIndex())
             forRest++;
                 clickBlocker.transform.SetParent(currentWindow.transform.parent);
         // After SetParent from another parent, the blocker is last. Giving it the window's index

@@ -180,7 +180,7 @@ public class BattleEndTests : GameTest
     [Fact]
     public void TheClockRunsAndTheRankDropsAtEachLimitUntilTheBattleEnds()
     {
-        BattleDriver d = BattleDriver.Load(0);
+        BattleDriver d = BattleDriver.Load(0, setup: (dB, bS) => dB.troops[0].timeRank[0] = 300);
         BattleLoader bl = d.bl;
         d.Begin();
         Host.StepSeconds(61);
@@ -194,13 +194,16 @@ public class BattleEndTests : GameTest
         Assert.Equal("<color=white>2</color=white><sprite=0> 04:00", bl.rankText.text);
         Assert.Equal(Color.cyan, bl.rankText.color);
         Host.StepSeconds(60);
+        Assert.Equal("<color=white>1</color=white><sprite=0> 05:00", bl.rankText.text);
+        Assert.Equal(Color.grey, bl.rankText.color);
+        Host.StepSeconds(60);
         Assert.Equal("<color=white>1</color=white><sprite=0> -- : --", bl.rankText.text);
         Assert.Equal(Color.grey, bl.rankText.color);
         bl.enemyDead = true;
         string stopped = bl.timerText.text;
         Host.StepSeconds(2);
         Assert.Equal(stopped, bl.timerText.text);
-        Assert.Equal("04:01", stopped);
+        Assert.Equal("05:01", stopped);
     }
 
     [Fact]
@@ -300,13 +303,15 @@ public class BattleEndTests : GameTest
         Assert.Equal(21, bl.enemySkill);                                   // Slam shakes the camera
         DragonSpecialEvents dragon = bl.enemyAnimator.GetComponent<DragonSpecialEvents>();
         Transform cam = Camera.main.transform;
+        cam.localEulerAngles = new Vector3(10, 0, 0);                      // a tilted camera shakes about its tilt
         dragon.LiftToMid();
         Host.StepSeconds(1.1f);
         Assert.Equal(-2f, dragon.transform.position.y, 3);
         StepUntil(() => bl.playerCurrentHP < bl.playerMaxHP);
         Assert.True(Camera.main.GetComponent<CameraShake>().enabled);
+        Assert.True(Mathf.Abs(cam.localEulerAngles.x - 10) < 3);
         StepUntil(() => !Camera.main.GetComponent<CameraShake>().enabled);
-        Assert.Equal(Vector3.zero, cam.localEulerAngles);
+        Assert.True(new Vector3(10, 0, 0) == cam.localEulerAngles);
         StepUntil(() => bl.playerTarget.transform.Cast<Transform>().Any(t => t.name.StartsWith("Hit FX")));   // the bursts
         Host.StepSeconds(8);
         Assert.Contains("DestroyDone", bl.enemyAnimator.triggers);

@@ -247,7 +247,7 @@ public class BattleSelectTests : GameTest
         hub.OpenStatusWindow();
         GameObject status = hub.headerStatusWindow;
         Assert.True(status.activeSelf);
-        Assert.Equal("8 / 35", Text(status, 7, 1).text);
+        Assert.Equal("9 / 35", Text(status, 7, 1).text);
         Assert.Equal(dB.gold.ToString(), Text(status, 6, 0).text);
         Assert.Equal(hero.exp + " / " + hero.expLvl[hero.level - 1], Text(status, 1, 2).text);
         Assert.Equal((hero.baseHp + hero.gearHp).ToString(), Text(status, 3, 0, 1).text);

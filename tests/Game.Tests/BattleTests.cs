@@ -231,14 +231,14 @@ public class BattleTests : GameTest
             return new EnemySkills(id, turn ?? new[] { 0, 0 }) { skillId = skill, rating = rating, byTurn = turn != null, byHp = hp > 0, hp = hp, oneTimeOnly = hp > 0 };
         }
         BattleLoader bl = BattleDriver.Load(0, setup: (dB, bS) => dB.enemies[0].enemySkills = new List<EnemySkills> {
-            Rule(0, 20, 1), Rule(1, 21, 5, new[] { 2, 0 }), Rule(2, 24, 4, new[] { 0, 3 }), Rule(3, 47, 8, hp: 50) }).bl;
+            Rule(0, 20, 1), Rule(1, 21, 5, new[] { 2, 0 }), Rule(2, 24, 4, new[] { 0, 3 }), Rule(7, 47, 8, hp: 50) }).bl;
         int Pick(int turn, int hp) { bl.enemyTurnCount = turn; bl.enemyCurrentHP = hp; bl.EnemyAttack(); return bl.enemySkill; }
 
         Assert.Equal(20, Pick(1, 120));   // only the rule without conditions
         Assert.Equal(21, Pick(2, 120));   // its exact turn
         Assert.Equal(24, Pick(6, 120));   // every third turn
         Assert.Equal(20, Pick(1, 61));    // above half HP
-        Assert.Equal(47, Pick(1, 60));    // at half HP, once
+        Assert.Equal(47, Pick(1, 60));    // at half HP, once (its id is not its place)
         Assert.Equal(new[] { 3 }, bl.excludedEnemySkills);
         Assert.Equal(20, Pick(1, 60));
     }

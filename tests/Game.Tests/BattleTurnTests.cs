@@ -192,6 +192,30 @@ public class BattleTurnTests : GameTest
         Assert.True(icon == null);
     }
 
+    [Fact]
+    public void ABuffThatRunsOutBeforeAnEarlierOneLeavesTheOthersOnTheirIcons()
+    {
+        BattleDriver d = BattleDriver.Load(0, setup: (dB, bS) =>
+        {
+            List<EquippedSkills> eq = dB.gameCharacters[1].equippedSkills;
+            eq[1].equippedSkill = 8;                     // War Cry
+            eq[5].equippedSkill = 16;                    // Blue Potion
+            eq[6].equippedSkill = 14; eq[6].lockedSkill = false;   // Sidestep
+        });
+        d.Begin();
+        BattleLoader bl = d.bl;
+        bl.SpecialSkillClick(0);
+        bl.playerCursor.GetComponent<SpecialSkillData>().MouseUp();
+        d.SpecialClip();                                // regeneration, 3 turns
+        Round(d);                                       // attack up, 2 turns
+        bl.SpecialSkillClick(1);
+        bl.playerCursor.GetComponent<SpecialSkillData>().MouseUp();
+        d.SpecialClip();                                // evasion, 1 turn
+        Round(d);                                       // attack up again 2: the evasion runs out first
+        Assert.Equal(new[] { (10, 0), (6, 1) }, bl.playerBuffs.Select(b => (b.buff, b.childOrder)));
+        Assert.Equal(2, bl.playerBuffsUI.transform.childCount);
+    }
+
     // ---------------------------------------------------------------- 26. special skills
 
     [Fact]

@@ -146,6 +146,8 @@ public class ComponentTests : GameTest
         Assert.True(blocker.gameObject.activeSelf && blocker.GetSiblingIndex() == 1);
         StaticFunctions.BlockClick(blocker.gameObject, other.gameObject);
         Assert.Equal(2, blocker.GetSiblingIndex());
+        StaticFunctions.BlockClick(blocker.gameObject, b.gameObject);      // from after the window
+        Assert.True(blocker.GetSiblingIndex() == 1 && b.GetSiblingIndex() == 2);
         StaticFunctions.ForceBlockClick(blocker.gameObject, a.gameObject, 0);
         Assert.Same(blocker, parent.GetChild(0));
     }
@@ -250,6 +252,11 @@ public class ComponentTests : GameTest
         Host.StepSeconds(0.25f);
         Assert.True(new Color32(255, 200, 0, 255) == glow.color);
         highlight.StartCoroutine("Selected", 0.2f);
+        Host.Step();
+        highlight.StartCoroutine("Appear", 0.2f);                            // a new play stops the selection
+        Host.StepSeconds(0.25f);
+        Assert.True(glow.gameObject.activeSelf && new Color32(255, 200, 0, 255) == glow.color);
+        highlight.StartCoroutine("Selected", 0.2f);
         Host.StepSeconds(0.25f);
         Assert.True(!glow.gameObject.activeSelf && Vector3.one == glow.transform.localScale);
 
@@ -278,6 +285,11 @@ public class ComponentTests : GameTest
         Assert.True(barBack.color.r < 0.1f && barBack.color.b > 0.9f);
         Host.StepSeconds(0.15f);
         Assert.True(1f == fill.fillAmount && Color.grey == barBack.color && finished == 8);
+        Run(bar.ApplyBarChange(50, 0.2f));                                  // two changes close together both end
+        Host.Step();
+        Run(bar.ApplyBarChange(20, 0.2f));
+        Host.StepSeconds(0.3f);
+        Assert.True(0.3f == fill.fillAmount && finished == 10);
     }
 
     [Fact]

@@ -53,6 +53,9 @@ public class GearTests : GameTest
             (Name(r), r.GetChild(2).GetComponent<TMP_Text>().text, r.GetChild(2).GetComponent<TMP_Text>().color)).ToArray();
     }
 
+    /// <summary>The icon of the gear stats window's row.</summary>
+    static Sprite Icon(InitializeBattleSelect hub, int row) { return hub.gearStatsWindow.transform.GetChild(3).GetChild(row).GetChild(0).GetChild(0).GetComponent<Image>().sprite; }
+
     static string[] Stats(string tag) { return Tagged(tag).transform.Cast<Transform>().Select(r => r.GetChild(1).GetComponent<TMP_Text>().text).ToArray(); }
 
     static BuyOption Stock(bool weapon, int row)
@@ -104,9 +107,11 @@ public class GearTests : GameTest
         Assert.Equal("Steel Sword", Name(row));
         Assert.True(row.GetChild(2).gameObject.activeSelf);
 
+        dB.weapons[3].physicalArmor = 4;
         row.GetChild(1).GetComponent<EquipmentButton>().OpenGearStats(true);
         Assert.Equal(new[] { "Steel Sword", "Weapon" }, new[] { Text(hub.gearStatsWindow, 2).text, Text(hub.gearStatsWindow, 1).text });
-        Assert.Equal(new[] { ("Attack", "15", Green), ("HP", "5", Green) }, Rows(hub));
+        Assert.Equal(new[] { ("Attack", "15", Green), ("Physical Protection", "4", Green), ("HP", "5", Green) }, Rows(hub));
+        Assert.Same(hub.statsSprites[2], Icon(hub, 1));
         Assert.True(hub.gearStatsWindow.transform.GetChild(5).gameObject.activeSelf);
         Assert.False(hub.gearStatsWindow.transform.GetChild(6).gameObject.activeSelf);
 
@@ -168,9 +173,11 @@ public class GearTests : GameTest
         GameDatabase dB = hub.dB;
         Assert.Equal(new[] { "Iron Sword", "Steel Sword" }, Tagged("WeaponsToSell").transform.Cast<Transform>().Select(Name));
         Assert.Equal("60", Text(Stock(true, 0).gameObject, 2).text);
+        dB.weapons[2].physicalArmor = 3;
         Stock(true, 0).OpenGearStatsShop();
         Assert.Equal("Buy (60)", Text(hub.gearStatsWindow, 6, 0).text);
-        Assert.Equal(new[] { ("Attack", "10", Green) }, Rows(hub));
+        Assert.Equal(new[] { ("Attack", "10", Green), ("Physical Protection", "3", White) }, Rows(hub));
+        Assert.Same(hub.statsSprites[2], Icon(hub, 1));
 
         Window(hub).BuyItem();
         Host.StepSeconds(0.7f);
@@ -193,8 +200,10 @@ public class GearTests : GameTest
     public void WithoutEnoughGoldThePurchaseIsRefusedAndExactlyEnoughLeavesZero()
     {
         InitializeBattleSelect hub = Hub(2, 59);
+        hub.dB.armors[2].physicalAttack = 2;
         Stock(false, 0).OpenGearStatsShop();
         Assert.Equal("Buy (80)", Text(hub.gearStatsWindow, 6, 0).text);
+        Assert.Same(hub.statsSprites[0], Icon(hub, 2));
         Window(hub).BuyItem();
         Host.Step();
         Assert.Equal(59, hub.dB.gold);

@@ -34,8 +34,10 @@ public class GooglePlayTests : GameTest
         Assert.True(Social.localUser.authenticated);
         Assert.Equal("Logged in", Label);
 
+        menu.bS.noNewGame = true;                                           // a milestone met
         buttons.ShowAchievements();
         Assert.Equal("ShowAchievementsUI", SignInStandIn.Calls.Last());
+        Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_1" }, SignInStandIn.Progress.Keys);
         menu.bS.rankScore[6] = 20;
         buttons.ShowLeaderboard();
         Assert.DoesNotContain(SignInStandIn.Calls, c => c.StartsWith("ReportScore"));

@@ -89,7 +89,7 @@ public class MainMenuTests : MenuTest
     [Fact]
     public void SlotsWindowShowsFilledAndEmptySlots()
     {
-        PlayAndSave(0, "Ana", language: 0, gold: 120, level: 3, ranks: new List<int> { 2, 0, 1, 0, 0, 0, 0 });
+        PlayAndSave(0, "Ana", language: 0, gold: 120, level: 3, ranks: new List<int> { 2, 0, 1, -1, -2, -2, -2 });
         PlayAndSave(1, "Bob", language: 1, gold: 7, level: 2);
         MainMenuManager menu = OpenMenu();
         menu.OpenSaveGames();
@@ -97,7 +97,7 @@ public class MainMenuTests : MenuTest
         Assert.True(menu.saveGamesSlot.activeSelf);
         Assert.True(menu.clickBlocker.activeSelf);
         // The name comes from the field's text component, which ends with TMP's zero-width space.
-        Assert.Equal(new[] { "Ana\u200B", "Nv. 3", "5 / 35", "120" }, new[] { 1, 2, 3, 5 }.Select(c => Card(menu, 0, c)));
+        Assert.Equal(new[] { "Ana\u200B", "Nv. 3", "6 / 35", "120" }, new[] { 1, 2, 3, 5 }.Select(c => Card(menu, 0, c)));
         Assert.Equal(new[] { "Bob\u200B", "Lv. 2", "0 / 35", "7" }, new[] { 1, 2, 3, 5 }.Select(c => Card(menu, 1, c)));
         Assert.Same(menu.bS.GetComponent<GameDatabase>().gameCharacters[1].faceImage[0], slots.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetComponent<Image>().sprite);
         Assert.True(slots.GetChild(1).GetChild(0).gameObject.activeSelf && slots.GetChild(1).GetChild(1).gameObject.activeSelf);
