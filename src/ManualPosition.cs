@@ -21,9 +21,8 @@ public class ManualPosition : MonoBehaviour {
         value = Mathf.Clamp01(value);
 
         // A factor of 0 gives 485 and 1 gives 373; 16:10, about 1.6, gives roughly 0.6 and 418.
-        float Xchange = Mathf.Lerp(485.0f, 373.0f, value);
+        float newPosY = Mathf.Lerp(485.0f, 373.0f, value);
 
-        // Though named Xchange, the value sets the y position.
-        thisT.localPosition = new Vector3(thisT.localPosition.x, Xchange, thisT.localPosition.z);
+        thisT.localPosition = new Vector3(thisT.localPosition.x, newPosY, thisT.localPosition.z);
     }
 }
