@@ -4,9 +4,9 @@ public class ManualPosition : MonoBehaviour {
 
 	private RectTransform thisT;
 
-    private float min = 1.3333334f;
+    private float min = 4.0f / 3.0f;
 
-    private float max = 1.7777778f;
+    private float max = 16.0f / 9.0f;
 
 	/// <summary>
 	/// Maps the aspect ratio from 4:3 to 16:9 onto a 0 to 1 factor and clamps it, so wider screens
