@@ -23,7 +23,7 @@ public class CustomSoundPlay : MonoBehaviour {
 	}
 
 	public void PlaySound(){
-		AudioSource customSound = (AudioSource)Instantiate(sE.se, Camera.main.transform, false);
+		AudioSource customSound = Instantiate(sE.se, Camera.main.transform, false);
 		customSound.clip = sound;
 
 		if(randomPitch){
