@@ -16,8 +16,8 @@ public class CardRotations : MonoBehaviour
 
     private void Awake()
     {
-        t1 = transform.GetChild(0).transform;
-        t2 = transform.GetChild(1).transform;
+        t1 = transform.GetChild(0);
+        t2 = transform.GetChild(1);
         s1 = t1.GetChild(0).GetComponent<Shadow>();
         s2 = t2.GetChild(0).GetComponent<Shadow>();
 

@@ -232,8 +232,8 @@ public static class StaticFunctions
         Vector3 pressScale = initScale * 1.4f;
 
         Transform cardT = number.transform.parent;
-        Vector3 flippedScale = new Vector3(0.1f, cardT.transform.localScale.y, cardT.transform.localScale.z);
-        Vector3 initScaleCard = cardT.transform.localScale;
+        Vector3 flippedScale = new Vector3(0.1f, cardT.localScale.y, cardT.localScale.z);
+        Vector3 initScaleCard = cardT.localScale;
 
         Color whiteColor = new Color(1f, 1f, 1f, 1f);
         Color alphaColor = new Color(1f, 1f, 1f, 0f);
@@ -290,7 +290,7 @@ public static class StaticFunctions
                 // The parent card flips at 10 per second, a little faster than the number's 6.
                 i += (Time.deltaTime * 10f);
                 //Change the Scale where i is the point between init and flipped at the moment
-                cardT.transform.localScale = Vector3.Lerp(initScaleCard, flippedScale, i);
+                cardT.localScale = Vector3.Lerp(initScaleCard, flippedScale, i);
                 yield return null;
             }
 
@@ -300,7 +300,7 @@ public static class StaticFunctions
             while (i < 1)
             {
                 i += (Time.deltaTime * 10f);
-                cardT.transform.localScale = Vector3.Lerp(flippedScale, initScaleCard, i);
+                cardT.localScale = Vector3.Lerp(flippedScale, initScaleCard, i);
                 yield return null;
             }
             //Change back the green color from pos FLIP
