@@ -38,7 +38,7 @@ public class ArmorsToSell : MonoBehaviour
         {
             GameObject shopArmor = Instantiate(armorPrefab, transform);
             shopArmor.transform.GetChild(0).GetComponent<Image>().sprite = db.armors[bs.armorsToSell[i]].armorImage;
-            shopArmor.transform.GetChild(1).GetComponent<TMP_Text>().text = db.armors[bs.armorsToSell[i]].name[db.systemOptions.language].ToString();
+            shopArmor.transform.GetChild(1).GetComponent<TMP_Text>().text = db.armors[bs.armorsToSell[i]].name[db.systemOptions.language];
             shopArmor.transform.GetChild(2).GetComponent<TMP_Text>().text = db.armors[bs.armorsToSell[i]].price.ToString();
             shopArmor.GetComponent<BuyOption>().price = db.armors[bs.armorsToSell[i]].price;
             shopArmor.GetComponent<BuyOption>().itemId = bs.armorsToSell[i];

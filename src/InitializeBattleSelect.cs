@@ -133,7 +133,7 @@ public class InitializeBattleSelect : MonoBehaviour {
         maxStages = dB.battlebacks.Count-1;
         currentStage = betweenScenes.battleback;
         // The stage sprite is set here and again in UpdateBattleBack below.
-        stageImage.sprite = dB.battlebacks[currentStage].battleback as Sprite;
+        stageImage.sprite = dB.battlebacks[currentStage].battleback;
         CheckNewStuff();
         //Language stuff
         SetLanguage(dB.systemOptions.language);
@@ -514,7 +514,7 @@ public class InitializeBattleSelect : MonoBehaviour {
     }
 
     private void UpdateBattleBack() {
-        stageImage.sprite = dB.battlebacks[currentStage].battleback as Sprite;
+        stageImage.sprite = dB.battlebacks[currentStage].battleback;
         betweenScenes.battleback = currentStage;
         titleText.GetComponent<TMP_Text>().text = dB.battlebacks[currentStage].name[dB.systemOptions.language];
         // Each stage index maps to a fixed troop index. The two orderings differ, so a new stage
@@ -553,7 +553,7 @@ public class InitializeBattleSelect : MonoBehaviour {
         if(!cantClick) {
             StaticFunctions.BlockClick(clickBlock, battleInfoWindow);
             int troop = betweenScenes.troop;
-            battleInfoWindow.transform.GetChild(2).GetComponent<Image>().sprite = dB.enemies[troop].enemyImage as Sprite;
+            battleInfoWindow.transform.GetChild(2).GetComponent<Image>().sprite = dB.enemies[troop].enemyImage;
             battleInfoWindow.transform.GetChild(0).GetComponent<TMP_Text>().text = dB.battlebacks[betweenScenes.battleback].name[dB.systemOptions.language];
             // A rank of -2 marks a stage whose enemy is hidden. The portrait is blacked out and
             // the name, HP and armour show "????".
@@ -608,7 +608,7 @@ public class InitializeBattleSelect : MonoBehaviour {
                         break;
                     case (1):
                         battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).gameObject.SetActive(true);
-                        battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<Image>().sprite = dB.weapons[rewardObjectId].weaponImage as Sprite;
+                        battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<Image>().sprite = dB.weapons[rewardObjectId].weaponImage;
                     // Unearned object rewards are tinted solid black as silhouettes. They are
                     // switched to white below when earned.
                     battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<Image>().color = new Color(0, 0, 0, 1);
@@ -616,14 +616,14 @@ public class InitializeBattleSelect : MonoBehaviour {
                     break;
                     case (2):
                         battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).gameObject.SetActive(true);
-                        battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<Image>().sprite = dB.armors[rewardObjectId].armorImage as Sprite;
+                        battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<Image>().sprite = dB.armors[rewardObjectId].armorImage;
                     battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<Image>().color = new Color(0, 0, 0, 1);
                     battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<RectTransform>().sizeDelta = new Vector2(30, 30);
                     break;
                     case (3):
                     case (4):
                         battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).gameObject.SetActive(true);
-                    battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<Image>().sprite = dB.dorsoCarta as Sprite;
+                    battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<Image>().sprite = dB.dorsoCarta;
                     battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<Image>().color = new Color(0, 0, 0, 1);
                     battleInfoWindow.transform.GetChild(1).transform.GetChild(i).transform.GetChild(3).GetComponent<RectTransform>().sizeDelta = new Vector2(26, 30);
                     break;
@@ -974,7 +974,7 @@ public class InitializeBattleSelect : MonoBehaviour {
             // editor = false fills the hub preview rows [0]. true fills the skill editor rows [1].
             // Both read the same equipped slots.
             for (int i = 0; i < topSkills[0].transform.childCount; i++) {
-                topSkills[0].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[dB.gameCharacters[1].equippedSkills[i].equippedSkill].skillImage as Sprite;
+                topSkills[0].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[dB.gameCharacters[1].equippedSkills[i].equippedSkill].skillImage;
             }
             for (int i = 0; i < specSkills[0].transform.childCount; i++) {
                 // Special rows start at equipped slot 5, so row child i maps to slot i + 5.
@@ -982,24 +982,24 @@ public class InitializeBattleSelect : MonoBehaviour {
                 specSkills[0].transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(true);
                 // A locked special slot shows skill 1's image with its lock overlay (child 0). In
                 // the editor it is also marked locked on its ButtonAnim.
-                specSkills[0].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[1].skillImage as Sprite;
+                specSkills[0].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[1].skillImage;
             } else {
                 specSkills[0].transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(false);
-                    specSkills[0].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[dB.gameCharacters[1].equippedSkills[i + 5].equippedSkill].skillImage as Sprite;
+                    specSkills[0].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[dB.gameCharacters[1].equippedSkills[i + 5].equippedSkill].skillImage;
                 }
             }
         } else {
             for (int i = 0; i < topSkills[1].transform.childCount; i++) {
-                topSkills[1].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[dB.gameCharacters[1].equippedSkills[i].equippedSkill].skillImage as Sprite;
+                topSkills[1].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[dB.gameCharacters[1].equippedSkills[i].equippedSkill].skillImage;
             }
             for (int i = 0; i < specSkills[1].transform.childCount; i++) {
                 if (dB.gameCharacters[1].equippedSkills[i + 5].lockedSkill) {
                     specSkills[1].transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(true);
-                    specSkills[1].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[1].skillImage as Sprite;
+                    specSkills[1].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[1].skillImage;
                 specSkills[1].transform.GetChild(i).GetComponent<ButtonAnim>().locked = true;
             } else {
                 specSkills[1].transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(false);
-                    specSkills[1].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[dB.gameCharacters[1].equippedSkills[i + 5].equippedSkill].skillImage as Sprite;
+                    specSkills[1].transform.GetChild(i).GetComponent<Image>().sprite = dB.skills[dB.gameCharacters[1].equippedSkills[i + 5].equippedSkill].skillImage;
                 specSkills[1].transform.GetChild(i).GetComponent<ButtonAnim>().locked = false;
             }
             }

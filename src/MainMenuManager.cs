@@ -461,7 +461,7 @@ public class MainMenuManager : MonoBehaviour {
 	/// </summary>
 	public void LoginGooglePlay(){
 		if(!PlayGamesPlatform.Instance.localUser.authenticated){
-			PlayGamesPlatform.Instance.Authenticate(new System.Action<bool>(SignInCallback), false);
+			PlayGamesPlatform.Instance.Authenticate(SignInCallback, false);
 		}else{
 			PlayGamesPlatform.Instance.SignOut();
 		}
