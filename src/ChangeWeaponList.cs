@@ -28,7 +28,7 @@ public class ChangeWeaponList : MonoBehaviour {
 		int weaponcount = 0;
 		for (int w = 0; w < db.inventory.equipment.Count; w++) {
 			// Only equipment entries whose itemType has value 0 get a button.
-			if ((int)db.inventory.equipment [w].itemType == 0) {
+			if (db.inventory.equipment [w].itemType == Equipment.ItemType.Weapon) {
 				GameObject weapon = Instantiate (weaponPrefab, transform);
 				weapon.transform.GetChild (0).GetComponent<Image> ().sprite = db.weapons [db.inventory.equipment [w].objectID].weaponImage;
 				weapon.transform.GetChild (1).GetComponent<TMP_Text> ().text = db.weapons [db.inventory.equipment [w].objectID].name [db.systemOptions.language];

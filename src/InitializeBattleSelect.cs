@@ -938,7 +938,7 @@ public class InitializeBattleSelect : MonoBehaviour {
         for (int i = 0; i < dB.inventory.equipment.Count; i++) {
             if(dB.inventory.equipment[i].newItem == true) {
                 newGOs[0].SetActive(true);
-                if (dB.inventory.equipment[i].itemType == 0) {
+                if (dB.inventory.equipment[i].itemType == Equipment.ItemType.Weapon) {
                     newGOs[3].SetActive(true);
                 } else {
                     newGOs[4].SetActive(true);
