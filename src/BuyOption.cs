@@ -52,8 +52,6 @@ public class BuyOption : MonoBehaviour{
     //Passing all the data to the details window, I didn't really know how to explain the code so here's the whole function, and also note that there's a prefab used so I don't how many children I have on the list when show one or more than one stat, all of those inherit from the prefabStat, that's also why I handle all in here as I can change the prefab is this is wrong or doesn't work at some point
     public void OpenGearStatsShop(){
 
-        StatsPrefab sP = iBS.gearStatsWindow.GetComponent<StatsPrefab>();
-
         // The window's child order is fixed: 0 image, 1 type, 2 name, 3 stat rows, 5 and 6 button
         // states, 7 description.
         iBS.gearStatsWindow.transform.GetChild(4).gameObject.SetActive(true);
