@@ -65,7 +65,7 @@ public class CreditsManager : MonoBehaviour {
 			yield return 0;
 		}
 
-		StartCoroutine (FadeOutNewGame (1.5f));
+		StartCoroutine (FadeOut (1.5f));
 	}
 
 	IEnumerator StartMusic(){
@@ -97,7 +97,7 @@ public class CreditsManager : MonoBehaviour {
 		blackScreenGO.active = false;
 	}
 
-	IEnumerator FadeOutNewGame(float time){
+	IEnumerator FadeOut(float time){
 		blackScreenGO.active = true;
 		Image blackScreen = blackScreenGO.GetComponent<Image> ();
 		Color init = blackScreen.color;

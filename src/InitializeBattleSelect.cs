@@ -419,9 +419,9 @@ public class InitializeBattleSelect : MonoBehaviour {
         // receivedRanks stores the best rank index per stage, so the lit star count is rank + 1.
         // For example, rank 2 lights 3 stars and -1 lights none. The value -2 gives -1, which is
         // clamped to 0.
-        int lastBattleback = betweenScenes.receivedRanks[betweenScenes.battleback] + 1;
-        if (lastBattleback < 0) {
-            lastBattleback = 0;
+        int litStars = betweenScenes.receivedRanks[betweenScenes.battleback] + 1;
+        if (litStars < 0) {
+            litStars = 0;
         }
         // All five stars are reset first, so a stage with fewer stars never keeps stars lit from
         // the previously shown stage.
@@ -430,7 +430,7 @@ public class InitializeBattleSelect : MonoBehaviour {
             titleText.transform.GetChild(0).transform.GetChild(i).transform.GetChild(0).transform.GetComponent<Animator>().enabled = false;
         }
 
-        for (int i = 0; i < lastBattleback; i++) {
+        for (int i = 0; i < litStars; i++) {
             titleText.transform.GetChild(0).transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(true);
         }
 
