@@ -45,11 +45,11 @@ public class MainMenuManager : MonoBehaviour {
 		// Without databasePrefab, bS must already be set in the inspector or the next lines throw,
 		// and dB stays null, which keeps FadeIn waiting.
 		if(databasePrefab){
-			GameObject dB = Instantiate(databasePrefab);
-			DontDestroyOnLoad(dB);
-			bS = dB.GetComponent<BetweenScenes>();
-			this.dB = dB.GetComponent<GameDatabase>();
-			gPL = dB.GetComponent<GooglePlayLogging>();
+			GameObject database = Instantiate(databasePrefab);
+			DontDestroyOnLoad(database);
+			bS = database.GetComponent<BetweenScenes>();
+			dB = database.GetComponent<GameDatabase>();
+			gPL = database.GetComponent<GooglePlayLogging>();
 		}
 		bS.bgmMuted = bgmMuted;
 		bS.seMuted = seMuted;
