@@ -27,7 +27,7 @@ public class ChangeWeaponList : MonoBehaviour {
 		//Instance the weapons.
 		int weaponcount = 0;
 		for (int w = 0; w < db.inventory.equipment.Count; w++) {
-			// Only equipment entries whose itemType has value 0 get a button.
+			// Only weapon entries get a button.
 			if (db.inventory.equipment [w].itemType == Equipment.ItemType.Weapon) {
 				GameObject weapon = Instantiate (weaponPrefab, transform);
 				weapon.transform.GetChild (0).GetComponent<Image> ().sprite = db.weapons [db.inventory.equipment [w].objectID].weaponImage;
