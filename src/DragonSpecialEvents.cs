@@ -123,7 +123,7 @@ public class DragonSpecialEvents : MonoBehaviour {
 			// Needs at least two CustomSoundPlay components; the second one is used.
 			GetComponents<CustomSoundPlay> () [1].PlaySound ();
 		}
-		GameObject projectile = (GameObject)Instantiate (destroyProjectile, iBMA.caster.transform.position, destroyProjectile.transform.rotation,iBMA.initScript.enemyBattler.transform);//Instancias el proyectil
+		GameObject projectile = Instantiate (destroyProjectile, iBMA.caster.transform.position, destroyProjectile.transform.rotation,iBMA.initScript.enemyBattler.transform);//Instancias el proyectil
 
 		Vector3 startPos = projectile.transform.position;
 		Vector3 endPosition = iBMA.initScript.playerTarget.transform.position;
@@ -149,7 +149,7 @@ public class DragonSpecialEvents : MonoBehaviour {
 			yield return 0;
 		}
 
-		GameObject AnimationGO = (GameObject)Instantiate (animEffect, iBMA.initScript.playerTarget.transform, false);
+		GameObject AnimationGO = Instantiate (animEffect, iBMA.initScript.playerTarget.transform, false);
 		AnimationGO.transform.position = projectile.transform.position;
 
 		Destroy (projectile);

@@ -154,7 +154,7 @@ public class InBattleMovementAnimations : MonoBehaviour
         initScript.RemoveAttackAnnounce();
         projectileExists = true;
 
-        GameObject newProjectile = (GameObject)Instantiate(projectile, caster.transform.position, projectile.transform.rotation, initScript.playerBattler.transform);
+        GameObject newProjectile = Instantiate(projectile, caster.transform.position, projectile.transform.rotation, initScript.playerBattler.transform);
 
         // The 0.01 arc makes player projectiles fly an almost straight line. The skill values are
         // captured here, so later changes to applySkill do not change a projectile already in
@@ -164,14 +164,14 @@ public class InBattleMovementAnimations : MonoBehaviour
 
     public void ProjectileEnemy(float arc)
     {
-        GameObject newProjectile = (GameObject)Instantiate(projectile, caster.transform.position, projectile.transform.rotation, initScript.enemyBattler.transform);
+        GameObject newProjectile = Instantiate(projectile, caster.transform.position, projectile.transform.rotation, initScript.enemyBattler.transform);
 
         StartCoroutine(CastEnemyProjectile(4.5f, newProjectile, arc));
     }
 
     public void ProjectileEnemyFast(float arc)
     {
-        GameObject newProjectile = (GameObject)Instantiate(projectile, caster.transform.position, projectile.transform.rotation, initScript.enemyBattler.transform);
+        GameObject newProjectile = Instantiate(projectile, caster.transform.position, projectile.transform.rotation, initScript.enemyBattler.transform);
 
         StartCoroutine(CastEnemyProjectile(6f, newProjectile, arc));
     }
@@ -363,7 +363,7 @@ public class InBattleMovementAnimations : MonoBehaviour
     {
         // The item stays parented to the caster's hand until Use sets throwItem, which lets it
         // follow the throwing animation.
-        GameObject newProjectile = (GameObject)Instantiate(projectile, itemCaster.transform, false);
+        GameObject newProjectile = Instantiate(projectile, itemCaster.transform, false);
 
         StartCoroutine(UseItemArc(0.4f, newProjectile, 1.1f));
     }

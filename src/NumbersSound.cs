@@ -14,7 +14,7 @@ public class NumbersSound : MonoBehaviour {
 
 	public void PlayHealDoT() {
 		// Every call spawns another copy of sE.se under the main camera.
-		AudioSource auSou = (AudioSource)Instantiate(sE.se, Camera.main.transform, false);
+		AudioSource auSou = Instantiate(sE.se, Camera.main.transform, false);
 		auSou.clip = healSound;
 		auSou.enabled = true;
 	}
