@@ -236,7 +236,6 @@ public class CardManager : MonoBehaviour
 
     public IEnumerator ShowCard(float time, float showTime) {
         // The flip runs between the rest scale and edge-on, whatever the blink's scale now.
-        Vector3 initialScale = this.initialScale;
         Vector3 endScale = new Vector3(0.1f, initialScale.y, initialScale.z);
         initScript.RevealCardClick(initScript.activeSpecialSkill);
         initScript.EndarkExceptCards(true, thisCard);
@@ -305,10 +304,7 @@ public class CardManager : MonoBehaviour
     public IEnumerator ChangeCard(float time, float showTime)
     {
         
-        Vector3 initialScale = transform.localScale;
-        Vector3 endScale = new Vector3(0.1f, transform.localScale.y, transform.localScale.z);
-        Vector3 flippedScale = new Vector3(0.1f, this.initialScale.y, this.initialScale.z);
-        Vector3 initScale = this.initialScale;
+        Vector3 flippedScale = new Vector3(0.1f, initialScale.y, initialScale.z);
         initScript.SecondChanceCooldown(initScript.activeSpecialSkill);
         
         // Fades the swap marker (child 1) on every card except this one.
@@ -337,7 +333,7 @@ public class CardManager : MonoBehaviour
         while (i < 1)
         {
             i += Time.deltaTime * 12;
-            transform.localScale = Vector3.Lerp(initScale, flippedScale, i);
+            transform.localScale = Vector3.Lerp(initialScale, flippedScale, i);
             yield return 0;
         }
 
@@ -350,7 +346,7 @@ public class CardManager : MonoBehaviour
         while (i < 1)
         {
             i += Time.deltaTime * 12;
-            transform.localScale = Vector3.Lerp(flippedScale, initScale, i);
+            transform.localScale = Vector3.Lerp(flippedScale, initialScale, i);
             yield return 0;
         }
 
