@@ -75,7 +75,6 @@ public class BarManager : MonoBehaviour
     public IEnumerator BarColorReaction(bool damage, float time)
     {
         Color initBackColor = backgroundBar.color;
-        Color initBarColor = bar.color;
         if(damage)
         {
             float i = 0;
@@ -89,7 +88,6 @@ public class BarManager : MonoBehaviour
             backgroundBar.color = damageColor;
 
             initBackColor = backgroundBar.color;
-            initBarColor = bar.color;
             i = 0;
             while (i < 1.0f)
             {
@@ -111,7 +109,6 @@ public class BarManager : MonoBehaviour
             backgroundBar.color = healColor;
 
             initBackColor = backgroundBar.color;
-            initBarColor = bar.color;
             i = 0;
             while (i < 1.0f)
             {
