@@ -20,9 +20,9 @@ public partial class BattleLoader : MonoBehaviour {
 				// Guards the combo[i-1] lookup against index zero.
 				if(i>0) {
 					if(combo[i]==combo[i-1]) {
-						// When the number of flipped cards reaches BUFF_CRITICAL the turn's flips
+						// When the number of flipped cards reaches 12 the turn's flips
 						// count as a super combo whether or not the last two match.
-						if(flippedCards.Count==BUFF_CRITICAL) {
+						if(flippedCards.Count==12) {
 							AudioSource source = Instantiate(sE.se, Camera.main.transform, false);
 							source.clip = superComboSound;
 							source.pitch = 1;
@@ -91,9 +91,9 @@ public partial class BattleLoader : MonoBehaviour {
 							battleManagerFSM.Fsm.Event("NEXT CARD");
 						}
 					} else {
-						// A mismatch that lands on the BUFF_CRITICAL count still earns the super
+						// A mismatch that lands on the count of 12 still earns the super
 						// combo announcement before attacking.
-						if(flippedCards.Count==BUFF_CRITICAL) {
+						if(flippedCards.Count==12) {
 							AudioSource source = Instantiate(sE.se, Camera.main.transform, false);
 							source.clip = superComboSound;
 							source.pitch = 1;
@@ -531,7 +531,7 @@ public partial class BattleLoader : MonoBehaviour {
 
 		if(result!=1) {
 			int animIndex = databaseScript.skills[databaseScript.gameCharacters[1].equippedSkills[skillAux].equippedSkill].skillID;
-			if(animIndex==9 || animIndex==BUFF_DRAINING || animIndex==10) {
+			if(animIndex==9 || animIndex==11 || animIndex==10) {
 				Camera.main.GetComponent<CameraShake>().enabled = true;
 			}
 

@@ -600,7 +600,7 @@ public partial class BattleLoader : MonoBehaviour {
             bool regenerating = false;
             // For this skill, the focused check uses the running attackShockwaveFix counter
             // instead of the attack number.
-            if (finalSkill == BUFF_REGENERATING)
+            if (finalSkill == 10)
             {
                 regenerating = true;
             }

@@ -107,9 +107,9 @@ public partial class BattleLoader : MonoBehaviour
 
         enemyNumbersXY = databaseScript.enemies[databaseScript.troops[troopId].enemyID[0]].dmgNumbersXY;
 
-        // The second-chance window is kept only when slot 5 or 6 holds the card-reveal buff. Its
-        // five images show the skills in slots 0 to 4.
-        if (databaseScript.gameCharacters[1].equippedSkills[5].equippedSkill == BUFF_CARD_REVEAL || databaseScript.gameCharacters[1].equippedSkills[6].equippedSkill == BUFF_CARD_REVEAL)
+        // The second-chance window is kept only when slot 5 or 6 holds skill 18. Its five images
+        // show the skills in slots 0 to 4.
+        if (databaseScript.gameCharacters[1].equippedSkills[5].equippedSkill == 18 || databaseScript.gameCharacters[1].equippedSkills[6].equippedSkill == 18)
         {
             for (int i = 0; i < 5; i++)
             {
@@ -528,12 +528,12 @@ public partial class BattleLoader : MonoBehaviour
         var missCards = new List<int>();
         var emptyCards = new List<int>();
 
-        // Clamping keeps the number of empty cards between zero and BUFF_EVASIVE, so a negative or
+        // Clamping keeps the number of empty cards between zero and 15, so a negative or
         // oversized miss count cannot ask for more distinct positions than the pool below holds.
-        missLimit = Mathf.Clamp (missLimit, 0, BUFF_EVASIVE);
-        // The pool holds card positions 0 through BUFF_EVASIVE inclusive. Each draw removes its
+        missLimit = Mathf.Clamp (missLimit, 0, 15);
+        // The pool holds card positions 0 through 15 inclusive. Each draw removes its
         // pick, so the empty positions never repeat.
-        for(int i = num; i <= BUFF_EVASIVE; i++)
+        for(int i = num; i <= 15; i++)
         {
             missCards.Add(i);
         }
@@ -650,7 +650,7 @@ public partial class BattleLoader : MonoBehaviour
                 }
             }
         }
-        // Announce slot i mirrors skillAttack[i]. Each repetition j fills child BUFF_DRAINING - j,
+        // Announce slot i mirrors skillAttack[i]. Each repetition j fills child 11 - j,
         // so the icons fill from the last child backwards.
         for (int i = 0; i < skillAttack.Count; i++)
         {
@@ -662,11 +662,11 @@ public partial class BattleLoader : MonoBehaviour
                     // The empowered marker is lit only on the repetition whose order matches.
                     if (skillAttack[i].focusedAttacks[h].empowerOrder == j)
                     {
-                        cardAnnounceSlot[i].transform.GetChild(BUFF_DRAINING - j).GetChild(0).GetComponent<Image>().enabled = true;
+                        cardAnnounceSlot[i].transform.GetChild(11 - j).GetChild(0).GetComponent<Image>().enabled = true;
                     }
                 }
-                cardAnnounceSlot[i].transform.GetChild(BUFF_DRAINING - j).transform.GetChild(1).GetComponent<Image>().sprite = databaseScript.skills[databaseScript.gameCharacters[1].equippedSkills[skillAttack[i].skill].equippedSkill].skillImage;
-                cardAnnounceSlot[i].transform.GetChild(BUFF_DRAINING - j).gameObject.active = true;
+                cardAnnounceSlot[i].transform.GetChild(11 - j).transform.GetChild(1).GetComponent<Image>().sprite = databaseScript.skills[databaseScript.gameCharacters[1].equippedSkills[skillAttack[i].skill].equippedSkill].skillImage;
+                cardAnnounceSlot[i].transform.GetChild(11 - j).gameObject.active = true;
             }
         }
         infoCombo.active = true;

@@ -188,9 +188,9 @@ public partial class BattleLoader : MonoBehaviour {
             for (int j = 0; j < skillAttack[i].times; j++) {
                 for (int k = 0; k < skillAttack[i].focusedAttacks.Count; k++) {
                     if (skillAttack[i].focusedAttacks[k].empowerOrder == j) {
-                        // Announce icons are placed backwards from index BUFF_DRAINING, one for
+                        // Announce icons are placed backwards from index 11, one for
                         // each attack repetition.
-                        cardAnnounceSlot[i].transform.GetChild(BUFF_DRAINING - j).GetChild(0).GetComponent<Image>().enabled = true;
+                        cardAnnounceSlot[i].transform.GetChild(11 - j).GetChild(0).GetComponent<Image>().enabled = true;
                     }
                 }
             }
@@ -304,13 +304,13 @@ public partial class BattleLoader : MonoBehaviour {
     }
     public void RemoveAttackAnnounce() {
         var skillId = databaseScript.skills[databaseScript.gameCharacters[1].equippedSkills[applySkill].equippedSkill].skillID;
-        // Regenerating skills use their own counter for the announce slot, which goes up on every
+        // Skill 10 uses its own counter for the announce slot, which goes up on every
         // call.
-        if (skillId == BUFF_REGENERATING) {
-            StartCoroutine(cardAnnounceSlot[attackNumber - 1].transform.GetChild(BUFF_CRITICAL - attackShockwaveFix2).GetComponent<CardAnnounceManager>().CardAnnounced(0.1f));
+        if (skillId == 10) {
+            StartCoroutine(cardAnnounceSlot[attackNumber - 1].transform.GetChild(12 - attackShockwaveFix2).GetComponent<CardAnnounceManager>().CardAnnounced(0.1f));
             attackShockwaveFix2++;
         } else {
-            StartCoroutine(cardAnnounceSlot[attackNumber - 1].transform.GetChild(BUFF_CRITICAL - applySkillAttack).GetComponent<CardAnnounceManager>().CardAnnounced(0.1f));
+            StartCoroutine(cardAnnounceSlot[attackNumber - 1].transform.GetChild(12 - applySkillAttack).GetComponent<CardAnnounceManager>().CardAnnounced(0.1f));
         }
     }
     public void ResetComboAnnounce() {

@@ -76,9 +76,9 @@ public partial class BattleLoader : MonoBehaviour {
 		StartCoroutine(GoldAndExpLerp(gold, exp, 0.75f));
 
 		int levels = 0;
-		// At the level held in BUFF_REGENERATING the character gains no levels and the bar is not
+		// At level 10, the cap, the character gains no levels and the bar is not
 		// filled.
-		if(databaseScript.gameCharacters[1].level != BUFF_REGENERATING){
+		if(databaseScript.gameCharacters[1].level != 10){
 			// Each pass spends one level's requirement. expToLevel then becomes the requirement
 			// read from expLvl at level + levels - 1.
 			while(currentExp + exp >= expToLevel){
@@ -247,7 +247,7 @@ public partial class BattleLoader : MonoBehaviour {
 
 			offExp = iCurrentXp;
 			i = 0;
-			if(charLevel != BUFF_REGENERATING){
+			if(charLevel != 10){
 				while(barImage.fillAmount != 1){
 					i += Time.deltaTime;
 					barImage.fillAmount = Mathf.Lerp(initFill, 1f, i);
@@ -282,7 +282,7 @@ public partial class BattleLoader : MonoBehaviour {
 			databaseScript.gameCharacters[1].exp = 0;
 			levels--;
 			// At this level the bar is left full with no text, and the remaining fill is skipped.
-			if(charLevel == BUFF_REGENERATING){
+			if(charLevel == 10){
 				curExpText.text = string.Empty;
 				barImage.fillAmount = 1f;
 			}
@@ -293,7 +293,7 @@ public partial class BattleLoader : MonoBehaviour {
 
 			i = 0;
 
-			if(charLevel != BUFF_REGENERATING){
+			if(charLevel != 10){
 				while(barImage.fillAmount != fillAmount){
 					i += Time.deltaTime;
 					barImage.fillAmount = Mathf.Lerp(initFill, fillAmount, i);
@@ -302,7 +302,7 @@ public partial class BattleLoader : MonoBehaviour {
 					yield return 0;
 				}
 			}
-		if(charLevel == BUFF_REGENERATING){
+		if(charLevel == 10){
 			curExpText.text = string.Empty;
 			barImage.fillAmount = 1f;
 			}

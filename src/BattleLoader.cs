@@ -301,9 +301,8 @@ public partial class BattleLoader : MonoBehaviour
 		battleManagerFSM = GetComponent<PlayMakerFSM>();
 		gfunctions = GetComponent<GlobalFunctions>();
 		battleGameObjects = GetComponentsInChildren<Transform>(true);
-		// Twelve card slots for the 3 x 4 board. The value is the constant BUFF_CRITICAL (12), not
-		// a buff, and it must match the rows times columns in the loop below.
-		cartas = new GameObject[BUFF_CRITICAL];
+		// Twelve card slots for the 3 x 4 board, as many as the rows times columns in the loop below.
+		cartas = new GameObject[12];
 		sE = Camera.main.GetComponent<SoundEffect>();
 		manualDiscardCards = new List<int>();
 		// The announce slots are taken from the first child of the InfoCombo object, which must
