@@ -353,7 +353,7 @@ public partial class BattleLoader : MonoBehaviour {
 				// kills on its second of four hits records 2.
 				for(int j=0; j<skillAttack[i].times; j++) {
 
-					enemyHP = AttackKillsEnemy(skillAttack[i].skill, j, enemyHP);
+					enemyHP = EnemyHpAfterAttack(skillAttack[i].skill, j, enemyHP);
 					possibleSkillAttacks[i] = j+1;
 
 					if(enemyHP<=0) {
@@ -593,38 +593,38 @@ public partial class BattleLoader : MonoBehaviour {
 	public void MinimumAntiSpam() {
 
 		int max = -1;
-		int max2index = -1;
+		int max2Index = -1;
 		int max2 = -1;
-		int max2index2 = -1;
+		int maxIndex = -1;
 
 		// The first pass finds the highest count; the second finds the highest among the other
 		// cards.
 		for(int i=0; i<repeatedCards.Count; i++) {
 			if(repeatedCards[i]>max) {
 				max = repeatedCards[i];
-				max2index2 = i;
+				maxIndex = i;
 			}
 		}
 
 		for(int i=0; i<repeatedCards.Count; i++) {
-			if(i!=max2index2) {
+			if(i!=maxIndex) {
 				if(repeatedCards[i]>max2) {
 					max2 = repeatedCards[i];
-					max2index = i;
+					max2Index = i;
 				}
 			}
 		}
 
-		// With one card, or with every count at -1 or below, max2index stays -1 and this index
+		// With one card, or with every count at -1 or below, max2Index stays -1 and this index
 		// throws.
-		if(repeatedCards[max2index2]>=3 && repeatedCards[max2index]>=3) {
+		if(repeatedCards[maxIndex]>=3 && repeatedCards[max2Index]>=3) {
 			battleManagerFSM.Fsm.Event("DO ANTISPAM");
-			DoAntiSpamSkill(enemySkill, max2index2, max2index);
+			DoAntiSpamSkill(enemySkill, maxIndex, max2Index);
 			enemyAnimator.SetTrigger("AntiSpam");
-			repeatedCards[max2index2] = 0;
-			repeatedCards[max2index] = 0;
-			cartas[max2index2].GetComponent<CardManager>().skill = Random.Range(0, 5);
-			cartas[max2index].GetComponent<CardManager>().skill = Random.Range(0, 5);
+			repeatedCards[maxIndex] = 0;
+			repeatedCards[max2Index] = 0;
+			cartas[maxIndex].GetComponent<CardManager>().skill = Random.Range(0, 5);
+			cartas[max2Index].GetComponent<CardManager>().skill = Random.Range(0, 5);
 		} else {
 			battleManagerFSM.Fsm.Event("NEXT TURN");
 		}

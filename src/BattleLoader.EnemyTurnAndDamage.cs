@@ -298,10 +298,9 @@ public partial class BattleLoader : MonoBehaviour {
 
     public void CastEnemyAttack()
     {
-        // ApplyAttackPlayer returns 0 for a hit, 1 for a dodge and 2 when the player dies. The
-        // name reflects that only the result code is used here, not the health value.
-        int fakeDamage = ApplyAttackPlayer(enemySkill);
-        if (fakeDamage != 1)
+        // ApplyAttackPlayer returns 0 for a hit, 1 for a dodge and 2 when the player dies.
+        int result = ApplyAttackPlayer(enemySkill);
+        if (result != 1)
         {
             // Only these skill ids shake the camera.
             if (enemySkill == 40 || enemySkill == 21|| enemySkill == 30 || enemySkill == 34
@@ -310,7 +309,7 @@ public partial class BattleLoader : MonoBehaviour {
             {
                 Camera.main.GetComponent<CameraShake>().enabled = true;
             }
-            if (fakeDamage == 0)
+            if (result == 0)
             {
                 playerAnimator.SetTrigger("Damage");
             }
@@ -357,7 +356,7 @@ public partial class BattleLoader : MonoBehaviour {
     /// returns the estimated health so a caller can compare it with zero. The state branch below
     /// does add or refresh entries in enemyBuffs and playerBuffs.
     /// </summary>
-    public int AttackKillsEnemy(int skill, int attack, int fakeCurrentHp)
+    public int EnemyHpAfterAttack(int skill, int attack, int fakeCurrentHp)
     {
         int fakeHP = fakeCurrentHp;
         int originalHP = fakeCurrentHp;
@@ -597,17 +596,17 @@ public partial class BattleLoader : MonoBehaviour {
             int numberColor = 0;
             bool focusedAttack = false;
 
-            bool regenerating = false;
+            bool shockwaveSkill = false;
             // For this skill, the focused check uses the running attackShockwaveFix counter
             // instead of the attack number.
             if (finalSkill == 10)
             {
-                regenerating = true;
+                shockwaveSkill = true;
             }
 
             for (int i = 0; i < skillAttack[foundAttIndex].focusedAttacks.Count; i++)
             {
-                if (!regenerating)
+                if (!shockwaveSkill)
                 {
                     // Here attack counts from 1 while empowerOrder is compared as zero-based,
                     // hence the subtraction.
