@@ -136,7 +136,7 @@ public partial class BattleLoader : MonoBehaviour {
 		if(delay != 0){
 			yield return new WaitForSeconds(delay);
 		}
-		AudioSource aS = Instantiate(sE.se, Camera.main.transform, false) as AudioSource;
+		AudioSource aS = Instantiate(sE.se, Camera.main.transform, false);
 		aS.clip = pairSound;
 		// The pitch rises by 0.1 per star. Index 0 plays at 0.9 and index 2 at 1.1.
 		aS.pitch = 1f + 0.1f * (iOff - 1);
@@ -484,7 +484,7 @@ public partial class BattleLoader : MonoBehaviour {
 			// The text anchor is first moved onto the battler, then shifted locally, so each
 			// number appears offset from where the battler currently is.
 			playerCombatText.transform.localPosition = new Vector3(playerCombatText.transform.localPosition.x + 100, playerCombatTextHeight, combatTextDepth);
-			GameObject damageNumbers = Instantiate(damageTextPrefab, playerCombatText.transform, false) as GameObject;
+			GameObject damageNumbers = Instantiate(damageTextPrefab, playerCombatText.transform, false);
 			// For enemy skill 47 each number is scattered up to 100 units on both axes.
 			if(enemySkill == 47){
 				damageNumbers.transform.localPosition = new Vector3(damageNumbers.transform.localPosition.x - Random.Range(100, -100),
@@ -503,7 +503,7 @@ public partial class BattleLoader : MonoBehaviour {
 			Vector3 enemyPos = enemyBattler.transform.GetChild(0).GetChild(0).position;
 			enemyCombatText.transform.position = enemyPos;
 			enemyCombatText.transform.localPosition = new Vector3(enemyCombatText.transform.localPosition.x + enemyNumbersXY.x, enemyNumbersXY.y, combatTextDepth);
-			GameObject damageNumbers = Instantiate(damageTextPrefab, enemyCombatText.transform, false) as GameObject;
+			GameObject damageNumbers = Instantiate(damageTextPrefab, enemyCombatText.transform, false);
 			if(critical){
 				damageNumbers.transform.GetChild(0).GetComponent<Image>().enabled = true;
 			}
@@ -525,7 +525,7 @@ public partial class BattleLoader : MonoBehaviour {
 			playerCombatText.transform.localPosition = new Vector3(playerCombatText.transform.localPosition.x + 100, playerCombatTextHeight, combatTextDepth);
 			// Heals of zero or less still move the anchor but show no number.
 			if(heal > 0){
-				GameObject damageNumbers = Instantiate(damageTextPrefab, playerCombatText.transform, false) as GameObject;
+				GameObject damageNumbers = Instantiate(damageTextPrefab, playerCombatText.transform, false);
 				damageNumbers.transform.GetChild(1).GetComponent<TMP_Text>().text = heal.ToString();
 				damageNumbers.transform.GetChild(1).GetComponent<TMP_Text>().color = color;
 
@@ -537,7 +537,7 @@ public partial class BattleLoader : MonoBehaviour {
 			enemyCombatText.transform.position = enemyPos;
 			enemyCombatText.transform.localPosition = new Vector3(enemyCombatText.transform.localPosition.x + enemyNumbersXY.x, enemyNumbersXY.y, combatTextDepth);
 			if(heal > 0){
-				GameObject damageNumbers = Instantiate(damageTextPrefab, enemyCombatText.transform, false) as GameObject;
+				GameObject damageNumbers = Instantiate(damageTextPrefab, enemyCombatText.transform, false);
 				damageNumbers.transform.GetChild(1).GetComponent<TMP_Text>().text = heal.ToString();
 				damageNumbers.transform.GetChild(1).GetComponent<TMP_Text>().color = color;
 				damageNumbers.GetComponent<NumbersSound>().PlayHealDoT();
@@ -554,7 +554,7 @@ public partial class BattleLoader : MonoBehaviour {
 			Vector3 playerPos = playerBattler.transform.GetChild(0).GetChild(0).position;
 			playerCombatText.transform.position = playerPos;
 			playerCombatText.transform.localPosition = new Vector3(playerCombatText.transform.localPosition.x + 100, playerCombatTextHeight, combatTextDepth);
-			GameObject damageNumbers = Instantiate(damageTextPrefab, playerCombatText.transform, false) as GameObject;
+			GameObject damageNumbers = Instantiate(damageTextPrefab, playerCombatText.transform, false);
 			damageNumbers.transform.GetChild(1).GetComponent<TMP_Text>().text = message;
 			
 			StartCoroutine(DamageNumbersAnimFade(damageNumbers, 1f, numberColor));
@@ -565,7 +565,7 @@ public partial class BattleLoader : MonoBehaviour {
 			Vector3 enemyPos = enemyBattler.transform.GetChild(0).GetChild(0).position;
 			enemyCombatText.transform.position = enemyPos;
 			enemyCombatText.transform.localPosition = new Vector3(enemyCombatText.transform.localPosition.x + enemyNumbersXY.x, enemyNumbersXY.y, combatTextDepth);
-			GameObject damageNumbers = Instantiate(damageTextPrefab, enemyCombatText.transform, false) as GameObject;
+			GameObject damageNumbers = Instantiate(damageTextPrefab, enemyCombatText.transform, false);
 			damageNumbers.transform.GetChild(1).GetComponent<TMP_Text>().text = message;
 			
 			StartCoroutine(DamageNumbersAnimFade(damageNumbers, 1f, numberColor));
