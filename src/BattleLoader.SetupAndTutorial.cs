@@ -524,7 +524,6 @@ public partial class BattleLoader : MonoBehaviour
     public void LoadCartas(int miss)
     {
         int missLimit = miss;
-        int num = 0;
         var missCards = new List<int>();
         var emptyCards = new List<int>();
 
@@ -533,7 +532,7 @@ public partial class BattleLoader : MonoBehaviour
         missLimit = Mathf.Clamp (missLimit, 0, 15);
         // The pool holds card positions 0 through 15 inclusive. Each draw removes its
         // pick, so the empty positions never repeat.
-        for(int i = num; i <= 15; i++)
+        for(int i = 0; i <= 15; i++)
         {
             missCards.Add(i);
         }
