@@ -179,8 +179,8 @@ public partial class BattleLoader : MonoBehaviour
         // text set above before the reveal starts.
         var totalVisibleCharacters = infoMainText.textInfo.characterCount;
         var counter = 0;
-        // Clearing touch first means only a touch that lands during the reveal cuts it short. Line
-        // 178 then shows the full text at once.
+        // Clearing touch first means only a touch that lands during the reveal cuts it short. The
+        // line after the loop then shows the full text at once.
         touch = false;
         while (!touch)
         {
